@@ -1,0 +1,5 @@
+using Common.Log;
+
+namespace Common
+{
+}
