@@ -1,6 +1,6 @@
 /*
- * Sets process-wide visual styles, text rendering and system-aware DPI, which must run before the
- * first window is created.
+ * Sets process-wide visual styles and text rendering, which must run before the first window is
+ * created.
  */
 using System.Windows.Forms;
 
@@ -15,7 +15,6 @@ namespace FC7AWindow
 		{
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
-			Application.SetHighDpiMode(HighDpiMode.SystemAware);
 		}
 	}
 }

@@ -19,7 +19,7 @@ namespace FC7AWindow
     /// <summary>
     /// Interface for base form functionality with WebView2 integration
     /// </summary>
-    public interface IBaseForm
+    public partial interface IBaseForm
     {
         /// <summary>
         /// Get the WebView2 control instance

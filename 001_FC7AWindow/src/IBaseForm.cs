@@ -6,17 +6,12 @@ namespace FC7AWindow
     /// <summary>
     /// ベースフォームインターフェース
     /// </summary>
-    public interface IBaseForm : IWebMessageWebview
+    public partial interface IBaseForm : IWebMessageWebview
     {
         /// <summary>
         /// WebViewを閉じて再生成する
         /// </summary>
         void ReloadWebView();
-
-        /// <summary>
-        /// HTMLFileのPath
-        /// </summary>
-        string HTMLPath { get; set; }
 
         /// <summary>
         /// 必要な情報が定義済みならアクセス

@@ -10,7 +10,7 @@
 using Common;
 using Common.Globals;
 using Common.Log;
-using Common.LocalesLanguage;
+using static Common.LocalesLanguage;
 using Common.WebMessage;
 using Common.WebMessage.PostMessageData;
 using FC7AWindow.CommonUtility;
@@ -51,10 +51,10 @@ namespace FC7AWindow
             DialogEnums.AddEditForceRoute,
             DialogEnums.ForceRouteList,
             DialogEnums.DataSharing,
-            DialogEnums.SDCARD_MANAGE,
+            DialogEnums.SDMemoryCardSettingsDialog,
             DialogEnums.FirmwareUpdate,
-            DialogEnums.AUDIT_LOGS,
-            DialogEnums.ABOUT,
+            DialogEnums.AuditLogDialog,
+            DialogEnums.AboutDialog,
         };}
         public List<DialogEnums> RequiredDialogs { get => requiredDialogs; }
 
@@ -132,8 +132,8 @@ namespace FC7AWindow
             try
             {
                 string _titleFormName = LocalesLanguage.Manager.GetLangString("SDCARD_CONFIGURE_TITLE");
-                DialogServicesManager.Instance.DialogEnums = DialogEnums.SDCARD_MANAGE;
-                DialogServicesManager.Instance.OpenDialog(DialogEnums.SDCARD_MANAGE, _titleFormName);
+                DialogServicesManager.Instance.DialogEnums = DialogEnums.SDMemoryCardSettingsDialog;
+                DialogServicesManager.Instance.OpenDialog(DialogEnums.SDMemoryCardSettingsDialog, _titleFormName);
             }
             catch (Exception doSomethingEx)
             {
@@ -335,7 +335,7 @@ namespace FC7AWindow
             try
             {
                 string _titleFormName = LocalesLanguage.Manager.GetLangString("AUDITLOG_LIST_TITLE");
-                DialogServicesManager.Instance.DialogEnums = DialogEnums.AUDIT_LOGS;
+                DialogServicesManager.Instance.DialogEnums = DialogEnums.AuditLogDialog;
 
                 DataBetweenWinformServicesManager.Instance.AuditLogDatas = new OpenLogsDTO
                 {
@@ -343,7 +343,7 @@ namespace FC7AWindow
                     FilePath = string.Empty,
                     AuditLogLst = new List<AuditLogData>()
                 };
-                DialogServicesManager.Instance.OpenDialog(DialogEnums.AUDIT_LOGS, _titleFormName);
+                DialogServicesManager.Instance.OpenDialog(DialogEnums.AuditLogDialog, _titleFormName);
             }
             catch (Exception ex)
             {
@@ -375,7 +375,7 @@ namespace FC7AWindow
         /// </summary>
         private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            DialogManager.Instance.OpenDialog(Common.DialogEnums.ABOUT, LocalesLanguage.Manager.GetLangString("ABOUT_DIALOG_TOOL_TITLE"));
+            DialogManager.Instance.OpenDialog(Common.DialogEnums.AboutDialog, LocalesLanguage.Manager.GetLangString("ABOUT_DIALOG_TOOL_TITLE"));
         }
     }
 }

@@ -14,7 +14,7 @@ using System.Windows.Forms;
 using TorteRex.Common.Globals;
 using Common.WebMessage;
 using FC7AWindow.CommonUtility;
-using Common.LocalesLanguage;
+using static Common.LocalesLanguage;
 
 namespace FC7AWindow
 {

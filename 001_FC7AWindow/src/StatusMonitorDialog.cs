@@ -48,7 +48,7 @@ namespace FC7AWindow
 		/// Expression-bodied, so each read builds a fresh list, and a caller that changes the list
 		/// it gets cannot affect later reads.
 		/// </summary>
-		public List<DialogEnums> requiredDialogs => new List<DialogEnums>() { DialogEnums.FC7ADialog_CommunicationSettingsDialog, DialogEnums.FC7ADialog_NetworkSettingsDialog, DialogEnums.FC7ADialog_FirewallDialog, DialogEnums.FC7ADialog_InternalClockDialog, DialogEnums.FC7ADialog_UserAccountManagerDialog, DialogEnums.FC7ADialog_PasswordSettingDialog };
+		public List<DialogEnums> requiredDialogs => new List<DialogEnums>() { DialogEnums.FC7ADialog_CommunicationSettingsDialog, DialogEnums.NetworkSettingsDialog, DialogEnums.FireWallDialog, DialogEnums.InternalClockDialog, DialogEnums.UserAccountManagerDialog, DialogEnums.PasswordSettingsDialog };
 
 		public List<DialogEnums> RequiredDialogs => requiredDialogs;
 

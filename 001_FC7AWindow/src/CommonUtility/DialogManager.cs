@@ -9,7 +9,6 @@
  * every screen.
  */
 using Common.WebMessage;
-using FC7AWindow.CommonUtility.DialogForms;
 using TorteRex.Common.Globals;
 using Microsoft.AspNetCore.StaticFiles;
 

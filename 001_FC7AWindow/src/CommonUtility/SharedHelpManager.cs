@@ -78,16 +78,16 @@ namespace FC7AWindow.CommonUtility
             //読むファイル言語に合わせて
             string langCode = "en";
             // Maps the selected language to the file suffix, and any other language falls back to
-            // English; for example, zh_cn reads help_zh.json.
+            // English; for example, Chinese reads help_zh.json.
             switch (lang)
             {
-                case Languages.ja:
+                case Languages.Japanese:
                     langCode = "ja";
                     break;
-                case Languages.en:
+                case Languages.English:
                     langCode = "en";
                     break;
-                case Languages.zh_cn:
+                case Languages.Chinese:
                     langCode = "zh";
                     break;
                 default:
@@ -271,13 +271,13 @@ namespace FC7AWindow.CommonUtility
                 var fileName = "";
                 switch (selectedLang)
                 {
-                    case Languages.ja:
+                    case Languages.Japanese:
                         fileName = "Hardware_Manual_JA.pdf";
                         break;
-                    case Languages.en:
+                    case Languages.English:
                         fileName = "Hardware_Manual_EN.pdf";
                         break;
-                    case Languages.zh_cn:
+                    case Languages.Chinese:
                         fileName = "Hardware_Manual_ZH.pdf";
                         break;
                 }
@@ -305,13 +305,13 @@ namespace FC7AWindow.CommonUtility
                 var fileName = "";
                 switch (selectedLang)
                 {
-                    case Languages.ja:
+                    case Languages.Japanese:
                         fileName = "Readme_JA_FC7A.pdf";
                         break;
-                    case Languages.en:
+                    case Languages.English:
                         fileName = "Readme_EN_FC7A.pdf";
                         break;
-                    case Languages.zh_cn:
+                    case Languages.Chinese:
                         fileName = "Readme_ZH_FC7A.pdf";
                         break;
                 }
@@ -337,13 +337,13 @@ namespace FC7AWindow.CommonUtility
                 var fileName = "";
                 switch (selectedLang)
                 {
-                    case Languages.ja:
+                    case Languages.Japanese:
                         fileName = "RevisionHistory_JA.pdf";
                         break;
-                    case Languages.en:
+                    case Languages.English:
                         fileName = "RevisionHistory_EN.pdf";
                         break;
-                    case Languages.zh_cn:
+                    case Languages.Chinese:
                         fileName = "RevisionHistory_ZH.pdf";
                         break;
                 }

@@ -7,7 +7,6 @@
 using Common;
 using Common.WebMessage;
 using ServiceManager;
-using FC7AWindow.CommonUtility.DialogForms;
 
 namespace FC7AWindow.CommonUtility
 {

@@ -18,6 +18,7 @@ using TorteRex.Common;
 using TorteRex.Common.Globals;
 using System.Diagnostics;
 using CommonLibrary;
+using GlobalFunctions = UpdateCheckForDotNet.Common.GlobalFunctions;
 namespace UpdateCheckForDotNet
 {
     internal static class Program
@@ -32,9 +33,9 @@ namespace UpdateCheckForDotNet
                 #region Init
 
                 // Without this file next to the executable, the process exits before any logging.
-                GlobalObjects.IniFilePath = AppDomain.CurrentDomain.BaseDirectory + "Preference.ini";
+                GlobalObjects.Instanse.IniFilePath = AppDomain.CurrentDomain.BaseDirectory + "Preference.ini";
 
-                if (!File.Exists(GlobalObjects.IniFilePath))
+                if (!File.Exists(GlobalObjects.Instanse.IniFilePath))
                 {
                     return;
                 }
@@ -57,7 +58,7 @@ namespace UpdateCheckForDotNet
 
                 // Must run before any lookup, because GetAppInfoByArgument and GetURLByLanguage
                 // read PreferenceIni.
-                GlobalFunctions.PreferenceIni = INICollection.Instance.GetINIFile(GlobalObjects.IniFilePath);
+                GlobalFunctions.PreferenceIni = INICollection.Instance.GetINIFile(GlobalObjects.Instanse.IniFilePath);
 
                 #endregion 
                 // Two case of launching : 1. Toast 2.Start from starting point of application
@@ -173,7 +174,7 @@ namespace UpdateCheckForDotNet
         /// <param name="excute">Create Task</param>
         static void Later(bool excute)
         {
-            string exePath = Path.Combine(Path.GetDirectoryName(Environment.ProcessPath) ?? string.Empty, "UpdateCheck.exe");
+            string exePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UpdateCheck.exe");
             // Quotes are stripped because the whole command is wrapped in quotes after /tr below.
             string argument = exePath + " " + Constants.ArgumentCheck + " " + GlobalFunctions.Language.Replace("\"", string.Empty) + " " + GlobalFunctions.ApplicationName.Replace("\"", string.Empty);
             // Creates a one-time task at the current clock time on the next day, so a run at 14:05

@@ -254,7 +254,7 @@ namespace Common.Log
                 var match = regex.Match(fileName);
 
                 // A digit run too long for an int fails TryParse and is ignored.
-                if (match.Success && int.TryParse(match.Groups[1].ValueSpan, out int num))
+                if (match.Success && int.TryParse(match.Groups[1].Value, out int num))
                 {
                     if (num > maxNum)
                     {
