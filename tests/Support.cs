@@ -11,7 +11,7 @@ using Xunit;
 static class Support
 {
     /// <summary>The test's output folder, which holds both built programs.</summary>
-    public static readonly string BinDir = AppDomain.CurrentDomain.BaseDirectory;
+    public static readonly string BinDir = Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory).TrimEnd(Path.DirectorySeparatorChar);
 
     /// <summary>stubs/bin of the repository, put first on PATH.</summary>
     public static readonly string StubsBin = FindStubsBin();
@@ -42,11 +42,13 @@ static class Support
     }
 
     /// <summary>
-    /// Starts "mono exe args" in dir with its own temp folder and schtasks folder, stubs/bin first on PATH.
+    /// Starts "mono exe args" in dir with its own temp folder and schtasks folder, stubs/bin first
+    /// on PATH; configHome is the settings folder (XDG_CONFIG_HOME) of a program that is not read.
     /// </summary>
-    public static Process StartMono(string dir, string tmp, string args)
+    public static Process StartMono(string dir, string tmp, string args, string configHome = null)
     {
-        var info = new ProcessStartInfo("mono", args) { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+        var info = new ProcessStartInfo("mono", args) { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardOutput = configHome == null, RedirectStandardError = configHome == null };
+        if (configHome != null) info.EnvironmentVariables["XDG_CONFIG_HOME"] = configHome;
         info.EnvironmentVariables["TMPDIR"] = tmp;
         info.EnvironmentVariables["SCHTASKS_DIR"] = Path.Combine(tmp, "schtasks");
         info.EnvironmentVariables["PATH"] = StubsBin + ":" + Environment.GetEnvironmentVariable("PATH");

@@ -168,8 +168,9 @@ namespace FC7AWindow
                     {
                         // Example: with English applied, clicking Japanese posts Japanese to the
                         // page, stores it in preSelectedLanguage, writes Japanese under
-                        // Common/Language and reinitializes the help manager. Clicking English
-                        // again fails the check above and only relabels the menu.
+                        // Common/Language, puts it in force and reinitializes the help manager.
+                        // Clicking Japanese again fails the check above and only relabels the
+                        // menu.
                         await WebMessageManager.Instance.PostMessageToJs(this.WebView, MessagePostEnums.NETWORK_SEARCH_LOCALE_LANGUAGES, clickedItem.Tag);
                         preSelectedLanguage = (Languages)clickedItem.Tag;
                         string tag = Languages.English.ToString();
@@ -192,6 +193,7 @@ namespace FC7AWindow
                         }
                         // save language in ini file
                         GlobalFunctions.PreferenceIni.WriteValue("Common", "Language", tag);
+                        LocalesLanguage.Manager.SetLanguage(tag);
 
                         // Reinitializes the shared help manager after the new language has been
                         // saved.

@@ -70,6 +70,8 @@ namespace FC7AWindow
                     }
                 }
                 GlobalFunctions.PreferenceIni = CommonLibrary.INIFileHandler.INICollection.Instance.GetINIFile(GlobalObjects.Instanse.IniFilePath);
+                // The language saved by the Language menu is put in force before anything reads it.
+                Manager.SetLanguage(GlobalFunctions.PreferenceIni.ReadValue("Common", "Language", "English"));
                 // Preference情報が"./INIFile"にあるか確認し、あったらそれを読み込み=>ToolIniファイルに設定
                 if (System.IO.File.Exists(Application.StartupPath + BIN_INI_FOLDER + System.IO.Path.DirectorySeparatorChar + FC7AUtilityTool_INI_FILE))
                 {

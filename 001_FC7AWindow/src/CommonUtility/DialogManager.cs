@@ -320,6 +320,12 @@ namespace FC7AWindow.CommonUtility
                         form.Text = title;
                     }
 
+                    // 画面がまだ生成されていなければWebViewを初期化
+                    if (form.WebView.CoreWebView2 == null)
+                    {
+                        await form.ExtensionsForm();
+                    }
+
                     // 画面を開く前用処理呼び出し
                     await ServiceManager.WebMessageManager.Instance.PostMessageToJs(form.WebView, Common.WebMessage.MessagePostEnums.BeforeLoad);
 
@@ -390,6 +396,12 @@ namespace FC7AWindow.CommonUtility
                     if (!string.IsNullOrEmpty(title))
                     {
                         form.Text = title;
+                    }
+
+                    // 画面がまだ生成されていなければWebViewを初期化
+                    if (form.WebView.CoreWebView2 == null)
+                    {
+                        await form.ExtensionsForm();
                     }
 
                     // 画面を開く前用処理呼び出し
@@ -637,6 +649,12 @@ namespace FC7AWindow.CommonUtility
             //ユーザーアカウント管理ダイアログ
             UninitializeDialog(userAccountManagerDialog);
 
+            //工場出荷設定の復元ダイアログ
+            UninitializeDialog(factoryResetDialog);
+
+            //ZUTログインダイアログ
+            UninitializeDialog(zutLoginDialog);
+
             //SDメモリーカード操作ダイアログ
             UninitializeDialog(sdMemoryCardDialog);
 
@@ -645,6 +663,9 @@ namespace FC7AWindow.CommonUtility
 
             //ファイヤーウォール設定ダイアログ
             UninitializeDialog(firewallDialog);
+
+            //監査ログダイアログ
+            UninitializeDialog(auditLogDialog);
 
             //拡張モジュール アップデートダイアログ
             UninitializeDialog(updateExpansionModulesDialog);
