@@ -79,6 +79,7 @@ public partial class AppTests : IClassFixture<AppFixture>
     {
         ToolStripMenuItem chinese = MenuItem("chineseToolStripMenuItem");
         ToolStripMenuItem options = MenuItem("optionsToolStripMenuItem");
+        int before = app.PageText(app.Main.WebView).Length;
         try
         {
             app.Ui(() => chinese.PerformClick());
@@ -92,7 +93,7 @@ public partial class AppTests : IClassFixture<AppFixture>
             app.Ui(() => options.Text = string.Empty);
             app.Ui(() => chinese.PerformClick());
             Assert.Equal("选项", app.Ui(() => options.Text));
-            string page = app.PageText(app.Main.WebView);
+            string page = app.PageText(app.Main.WebView).Substring(before);
             Assert.Single(page.Split('\n'), l => l.Contains("NETWORK_SEARCH_LOCALE_LANGUAGES\",\"Data\":2"));
         }
         finally
@@ -154,8 +155,10 @@ public partial class AppTests : IClassFixture<AppFixture>
         var dialogs = typeof(FC7AWindow.CommonUtility.DialogManager).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
             .Where(f => typeof(Form).IsAssignableFrom(f.FieldType)).Select(f => (Form)f.GetValue(FC7AWindow.CommonUtility.DialogManager.Instance)).ToList();
         Assert.Equal(17, dialogs.Count);
+        var helpServer = HelpField<System.Diagnostics.Process>("_serverProcess");
         app.Ui(() => app.Main.Close());
         Assert.True(app.UiThread.Join(20000), "Program.Main did not return");
         Assert.All(dialogs, d => Assert.True(d.IsDisposed, d.Name));
+        Assert.True(helpServer.WaitForExit(5000), "the help server is still running");
     }
 }

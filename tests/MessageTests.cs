@@ -32,6 +32,17 @@ public partial class AppTests
         return opened;
     }
 
+    /// <summary>Waits for the message box the program shows, closes it and gives its text.</summary>
+    private string CloseMessageBox()
+    {
+        Form box = AppFixture.WaitFor(() => app.Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")));
+        string text = app.Ui(() => (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+        Assert.Equal("FC7A Utility Tool", app.Ui(() => box.Text));
+        app.Ui(() => box.Close());
+        AppFixture.WaitFor(() => app.Ui(() => !Application.OpenForms.Cast<Form>().Contains(box)));
+        return text;
+    }
+
     [Theory]
     [InlineData(DialogEnums.TargetIPAdressSettingsDialog, "GotoTargetIPAddressSettingsDialog", false)]
     [InlineData(DialogEnums.NetworkSettingsDialog, "NetworkSettingsDialogInitialize", true)]
@@ -108,10 +119,7 @@ public partial class AppTests
         DataBetweenWinformServicesManager.Instance.FirewallSettings = null;
         Form statusMonitor = Open(DialogEnums.StatusMonitorDialog);
         Form firewall = Open(DialogEnums.FireWallDialog);
-        Form box = AppFixture.WaitFor(() => app.Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")));
-        string text = app.Ui(() => (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
-        Assert.Equal((LocalesLanguage.Manager.GetLangString("STATUSMONITOR_FIREWALL_MESSAGE_CONVERTERROR"), "FC7A Utility Tool"), (text, app.Ui(() => box.Text)));
-        app.Ui(() => box.Close());
+        Assert.Equal(LocalesLanguage.Manager.GetLangString("STATUSMONITOR_FIREWALL_MESSAGE_CONVERTERROR"), CloseMessageBox());
         Assert.DoesNotContain("FirewallData", app.PageText(((IBaseForm)firewall).WebView));
         Send((IBaseForm)firewall, "{\"action\":\"CloseDialog\"}");
         Assert.True(app.Ui(() => !firewall.Visible && statusMonitor.Enabled));

@@ -25,6 +25,12 @@ static class Support
         throw new DirectoryNotFoundException("stubs/bin");
     }
 
+    /// <summary>The error log file this process writes to now.</summary>
+    public static string CurrentLogFile()
+    {
+        return (string)typeof(Common.Log.LogInfoHandler).GetField("errorLogFileName", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Common.Log.LogInfoHandler.Instance);
+    }
+
     public static string NewTempDir()
     {
         string dir = Path.Combine(Path.GetTempPath(), "fc7a-test-" + Guid.NewGuid().ToString("N"));

@@ -1,4 +1,3 @@
-using System.Reflection;
 using Common;
 using Common.Log;
 using CommonLibrary.INIFileHandler;
@@ -54,11 +53,6 @@ public class UpdateCheckRulesTests : IDisposable
         }
     }
 
-    private static string CurrentLogFile()
-    {
-        return (string)typeof(LogInfoHandler).GetField("errorLogFileName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(LogInfoHandler.Instance);
-    }
-
     [Fact]
     public void LogInfoHandlerWritesARepeatedEntryOnce()
     {
@@ -66,7 +60,7 @@ public class UpdateCheckRulesTests : IDisposable
         LogInfoHandler.Instance.AddLogInfo(message, "trace");
         LogInfoHandler.Instance.AddLogInfo(message, "trace");
         LogInfoHandler.Instance.AddLogInfo(message, "other trace");
-        string text = File.ReadAllText(CurrentLogFile());
+        string text = File.ReadAllText(Support.CurrentLogFile());
         Assert.Equal(2, text.Split(new[] { message }, StringSplitOptions.None).Length - 1);
     }
 
@@ -74,11 +68,11 @@ public class UpdateCheckRulesTests : IDisposable
     public void LogInfoHandlerRollsOverToTheNextNumberPastOneMiB()
     {
         LogInfoHandler.Instance.AddLogInfo("start " + Guid.NewGuid());
-        string first = CurrentLogFile();
+        string first = Support.CurrentLogFile();
         File.AppendAllText(first, new string('x', 1048577));
         string message = "after roll-over " + Guid.NewGuid();
         LogInfoHandler.Instance.AddLogInfo(message);
-        string next = CurrentLogFile();
+        string next = Support.CurrentLogFile();
         int number = int.Parse(Path.GetFileNameWithoutExtension(first).Split('~')[1]);
         Assert.Equal("UpdateCheck_ErrorLogFile~" + (number + 1).ToString("0000") + ".txt", Path.GetFileName(next));
         Assert.Contains(message, File.ReadAllText(next));

@@ -52,14 +52,16 @@ namespace TorteRex.Common.Globals
         }
 
         /// <summary>
-        /// Shows a message box on the web view's UI thread, over its form.
+        /// Shows a message box over the web view's form, on that form's UI thread (the form's
+        /// handle exists before the web view's does).
         /// </summary>
         public static Task<DialogResult> InvokeShowMessageBox(WebView2 webView, string message, string title, MessageBoxButtons buttons, MessageBoxIcon icon)
         {
-            Func<DialogResult> show = () => MessageBox.Show(webView?.FindForm(), message, title, buttons, icon);
-            if (webView != null && webView.InvokeRequired)
+            Form owner = webView?.FindForm();
+            Func<DialogResult> show = () => MessageBox.Show(owner, message, title, buttons, icon);
+            if (owner != null && owner.InvokeRequired)
             {
-                return Task.FromResult((DialogResult)webView.Invoke(show));
+                return Task.FromResult((DialogResult)owner.Invoke(show));
             }
             return Task.FromResult(show());
         }
