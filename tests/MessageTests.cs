@@ -43,6 +43,16 @@ public partial class AppTests
         return text;
     }
 
+    /// <summary>
+    /// Opens the batch operation window, created first as a requiredDialogs list would: as written,
+    /// its close releases the instance that its ReloadWebView created for the next opening.
+    /// </summary>
+    private Form OpenBatch()
+    {
+        app.Ui(() => DialogManager.Instance.CreateRequiredDialog(new List<DialogEnums> { DialogEnums.BatchOperationDialog }));
+        return Open(DialogEnums.BatchOperationDialog, "Batch");
+    }
+
     [Theory]
     [InlineData(DialogEnums.TargetIPAdressSettingsDialog, "GotoTargetIPAddressSettingsDialog", false)]
     [InlineData(DialogEnums.NetworkSettingsDialog, "NetworkSettingsDialogInitialize", true)]
@@ -85,7 +95,7 @@ public partial class AppTests
     [Fact]
     public void BatchOperationOpensAsAWindowAndItsCloseButtonGoesBack()
     {
-        Form batch = Open(DialogEnums.BatchOperationDialog, "Batch");
+        Form batch = OpenBatch();
         DataBetweenWinformServicesManager.Instance.IsFromBatchOperation = true;
         Assert.True(app.Ui(() => !app.Main.Visible && batch.Text == "Batch"));
         Assert.Same(app.Main, DialogServicesManager.Instance.DialogForm.PreDialogForm.CurrentForm);
