@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using TorteRex.Common.Globals;
 using Xunit;
 
 /// <summary>
@@ -72,6 +73,25 @@ public class StartUpTests : IDisposable
         File.WriteAllText(UserPreference, "[Common]\nLanguage=Chinese\n");
         Assert.Equal("/zh.ini", StartUntilUpdateCheck());
         Assert.Equal("[Common]\nLanguage=Chinese\n", File.ReadAllText(UserPreference));
+    }
+
+    [Fact]
+    public void OSFileManagerRecordsTheSha256OfAModelsUpdateFileAndNothingWithoutOne()
+    {
+        string folder = Path.Combine(Support.BinDir, "OSUpdateFile");
+        Directory.CreateDirectory(folder);
+        File.WriteAllText(Path.Combine(folder, "FC7A-D16K4CS_1.1.0_1.0.1_3.5.19.0.bin"), "abc");
+        try
+        {
+            OSFileManager.Instance.UpdateOSfileSHA256Dic("1.1.0", "1.0.1", "3.5.19.0", "FC7A-D16K4CS");
+            OSFileManager.Instance.UpdateOSfileSHA256Dic("1.1.0", "1.0.1", "3.5.19.0", "FC7A-DAEN4CM");
+            Assert.Equal("ba7816bf8f01cfea414140de5dae2223b00361a396177a9cb410ff61f20015ad", OSFileManager.Instance.OSfileSHA256Dic["FC7A-D16K4CS"]);
+            Assert.False(OSFileManager.Instance.OSfileSHA256Dic.ContainsKey("FC7A-DAEN4CM"));
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
     }
 
     public void Dispose()

@@ -48,8 +48,9 @@ static class Support
     }
 
     /// <summary>
-    /// Starts "mono exe args" in dir with its own temp folder and schtasks folder, stubs/bin first
-    /// on PATH; configHome is the settings folder (XDG_CONFIG_HOME) of a program that is not read.
+    /// Starts "mono exe args" in dir with its own temp and schtasks folders, stubs/bin first on
+    /// PATH. With configHome (the FC7A tool's settings folder, XDG_CONFIG_HOME) its output is not
+    /// captured; without, standard output and error are, for Run.
     /// </summary>
     public static Process StartMono(string dir, string tmp, string args, string configHome = null)
     {

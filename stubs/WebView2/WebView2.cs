@@ -212,13 +212,11 @@ namespace Microsoft.Web.WebView2.Core
 
     public class CoreWebView2NavigationStartingEventArgs : EventArgs
     {
-        public string Uri { get; internal set; }
     }
 
     public class CoreWebView2NavigationCompletedEventArgs : EventArgs
     {
         public bool IsSuccess { get; internal set; }
-        public int HttpStatusCode { get; internal set; }
     }
 
     public class CoreWebView2ContextMenuItem
@@ -279,7 +277,7 @@ namespace Microsoft.Web.WebView2.Core
         {
             int current = ++navigation;
             Source = uri;
-            NavigationStarting?.Invoke(this, new CoreWebView2NavigationStartingEventArgs { Uri = uri });
+            NavigationStarting?.Invoke(this, new CoreWebView2NavigationStartingEventArgs());
             if (!filters.Any(f => f.EndsWith("*") ? uri.StartsWith(f.TrimEnd('*')) : uri == f)) return;
             SynchronizationContext context = SynchronizationContext.Current ?? new WindowsFormsSynchronizationContext();
             context.Post(_ =>
@@ -299,7 +297,7 @@ namespace Microsoft.Web.WebView2.Core
                 {
                     control.ShowDocument(status + " " + request.Response?.ReasonPhrase);
                 }
-                var completed = new CoreWebView2NavigationCompletedEventArgs { IsSuccess = status >= 200 && status < 300, HttpStatusCode = status };
+                var completed = new CoreWebView2NavigationCompletedEventArgs { IsSuccess = status >= 200 && status < 300 };
                 NavigationCompleted?.Invoke(this, completed);
                 control.RaiseNavigationCompleted(completed);
             }, null);
