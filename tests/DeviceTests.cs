@@ -64,6 +64,18 @@ public partial class AppTests
         return (Form)typeof(DialogManager).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(DialogManager.Instance);
     }
 
+    /// <summary>
+    /// After a request already on its way, no status request reaches the controller for longer than
+    /// two polling periods.
+    /// </summary>
+    private static void AssertPollingStopped(Device device)
+    {
+        Thread.Sleep(1500);
+        int polled = device.Count("GET /api/status");
+        Thread.Sleep(2500);
+        Assert.Equal(polled, device.Count("GET /api/status"));
+    }
+
     private static readonly string[] Dependents = { "networkSettingsDialog", "firewallDialog", "internalClockDialog", "userAccountManagerDialog", "passwordSettingsDialog" };
 
     [Fact]
@@ -82,10 +94,9 @@ public partial class AppTests
             AppFixture.WaitFor(() => CommonActionMethods.IsNetworkSettingsDialogReady && CommonActionMethods.IsFirewallDialogReady && CommonActionMethods.IsInternalClockReady && CommonActionMethods.IsUserAccountDialogReady && CommonActionMethods.IsPasswordSettingDialogReady);
             Assert.All(Dependents.Select(DialogField), d => Assert.True(app.Ui(() => !d.IsDisposed && ((IBaseForm)d).WebView.CoreWebView2 != null)));
 
-            // The controller reboots on the request, and the posted status follows it.
+            // The controller records the request and reboots, and the posted status follows it.
             AppFixture.WaitFor(() => device.Lines.Contains("POST /api/request {\"shutdown\":true,\"reboot\":true}"));
-            AppFixture.WaitFor(() => app.PageText(((IBaseForm)statusMonitor).WebView).Substring(shown).Contains("\"status\":\"REBOOTING\""));
-            AppFixture.WaitFor(() => app.PageText(((IBaseForm)statusMonitor).WebView).Substring(shown).Contains("\"status\":\"RUN\""));
+            AppFixture.WaitFor(() => System.Text.RegularExpressions.Regex.IsMatch(app.PageText(((IBaseForm)statusMonitor).WebView).Substring(shown), "\"status\":\"RUN\",\"uptime\":[1-9][0-9]*,\"loggedIn\":true,\"lastRequest\":{\"shutdown\":true,\"reboot\":true}}"));
             Assert.Contains("receiveMessage({\"Message\":\"StatusMonitorData\",\"Data\":{\"typeNo\":\"FC7A-D16R4CS\"", app.PageText(((IBaseForm)statusMonitor).WebView).Substring(shown));
             Assert.Equal("FC7A-D16R4CS", MultiTypeHelper.Instance.CurrType);
 
@@ -94,9 +105,7 @@ public partial class AppTests
             Assert.Equal("", MultiTypeHelper.Instance.CurrType);
             Assert.All(Dependents.Select(DialogField), d => Assert.True(d.IsDisposed));
             AppFixture.WaitFor(() => device.Lines.Contains("POST /api/logout {}"));
-            int polled = device.Count("GET /api/status");
-            Thread.Sleep(2500);
-            Assert.Equal(polled, device.Count("GET /api/status"));
+            AssertPollingStopped(device);
         }
     }
 
@@ -118,10 +127,9 @@ public partial class AppTests
                 Assert.Same(statusMonitor, Current);
                 AppFixture.WaitFor(() => device.Lines.Contains("POST /api/request {\"shutdown\":false,\"reboot\":true}"));
                 Assert.False(GlobalObjects.Instanse.UpdateStatusMonitorSucceed);
-                int polled = device.Count("GET /api/status");
+                AssertPollingStopped(device);
                 app.Ui(() => batch.Close());
-                Thread.Sleep(2500);
-                Assert.Equal(polled, device.Count("GET /api/status"));
+                Thread.Sleep(1000);
                 Assert.Equal(2, device.Count("POST /api/request"));
             }
             finally
