@@ -130,7 +130,7 @@ public partial class AppTests
                 AssertPollingStopped(device);
                 app.Ui(() => batch.Close());
                 Thread.Sleep(1000);
-                Assert.Equal(2, device.Count("POST /api/request"));
+                Assert.Single(device.Lines, l => l == "POST /api/request {\"shutdown\":false,\"reboot\":true}");
             }
             finally
             {

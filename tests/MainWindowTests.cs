@@ -75,7 +75,7 @@ public partial class AppTests : IClassFixture<AppFixture>
     }
 
     [Fact]
-    public void LanguageMenuSavesThePutsInForceAndRelabelsTheMenu()
+    public void LanguageMenuSavesTheLanguagePutsItInForceAndRelabelsTheMenu()
     {
         ToolStripMenuItem chinese = MenuItem("chineseToolStripMenuItem");
         ToolStripMenuItem options = MenuItem("optionsToolStripMenuItem");
