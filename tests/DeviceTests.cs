@@ -117,7 +117,7 @@ public partial class AppTests
         {
             Form statusMonitor = Open(DialogEnums.StatusMonitorDialog);
             AppFixture.WaitFor(() => device.Count("GET /api/status") > 0);
-            Form batch = OpenBatch();
+            Form batch = Open(DialogEnums.BatchOperationDialog, "Batch");
             GlobalObjects.Instanse.NeedUpdateOS = true;
             GlobalObjects.Instanse.NeedCheckOSUpdate = false;
             GlobalObjects.Instanse.UpdateStatusMonitorSucceed = true;

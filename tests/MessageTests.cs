@@ -43,16 +43,6 @@ public partial class AppTests
         return text;
     }
 
-    /// <summary>
-    /// Opens the batch operation window, created first as a requiredDialogs list would: as written,
-    /// its close releases the instance that its ReloadWebView created for the next opening.
-    /// </summary>
-    private Form OpenBatch()
-    {
-        app.Ui(() => DialogManager.Instance.CreateRequiredDialog(new List<DialogEnums> { DialogEnums.BatchOperationDialog }));
-        return Open(DialogEnums.BatchOperationDialog, "Batch");
-    }
-
     [Theory]
     [InlineData(DialogEnums.TargetIPAdressSettingsDialog, "GotoTargetIPAddressSettingsDialog", false)]
     [InlineData(DialogEnums.NetworkSettingsDialog, "NetworkSettingsDialogInitialize", true)]
@@ -95,20 +85,39 @@ public partial class AppTests
     [Fact]
     public void BatchOperationOpensAsAWindowAndItsCloseButtonGoesBack()
     {
-        Form batch = OpenBatch();
-        DataBetweenWinformServicesManager.Instance.IsFromBatchOperation = true;
-        Assert.True(app.Ui(() => !app.Main.Visible && batch.Text == "Batch"));
-        Assert.Same(app.Main, DialogServicesManager.Instance.DialogForm.PreDialogForm.CurrentForm);
-        AppFixture.WaitFor(() => IndexOf(app.PageText(((IBaseForm)batch).WebView), "DialogsActivatedEvent") > IndexOf(app.PageText(((IBaseForm)batch).WebView), "BeforeLoad"));
+        for (int opening = 0; opening < 2; opening++)
+        {
+            Form batch = Open(DialogEnums.BatchOperationDialog, "Batch");
+            DataBetweenWinformServicesManager.Instance.IsFromBatchOperation = true;
+            Assert.True(app.Ui(() => !app.Main.Visible && batch.Text == "Batch"));
+            Assert.Same(app.Main, DialogServicesManager.Instance.DialogForm.PreDialogForm.CurrentForm);
+            AppFixture.WaitFor(() => IndexOf(app.PageText(((IBaseForm)batch).WebView), "DialogsActivatedEvent") > IndexOf(app.PageText(((IBaseForm)batch).WebView), "BeforeLoad"));
 
-        // The window's own close box closes nothing.
-        app.Ui(() => batch.Close());
-        Assert.True(app.Ui(() => batch.Visible && !app.Main.Visible));
+            // The window's own close box closes nothing.
+            app.Ui(() => batch.Close());
+            Assert.True(app.Ui(() => batch.Visible && !app.Main.Visible));
 
-        Send((IBaseForm)batch, "{\"action\":\"CloseDialog\"}");
-        Assert.True(app.Ui(() => !batch.Visible && app.Main.Visible));
-        Assert.Same(app.Main, Current);
-        Assert.False(DataBetweenWinformServicesManager.Instance.IsFromBatchOperation);
+            Send((IBaseForm)batch, "{\"action\":\"CloseDialog\"}");
+            Assert.True(app.Ui(() => !batch.Visible && app.Main.Visible));
+            Assert.Same(app.Main, Current);
+            Assert.False(DataBetweenWinformServicesManager.Instance.IsFromBatchOperation);
+        }
+    }
+
+    [Fact]
+    public void CloseDialogHidesThePagesOwnDialogWhenALaterChildIsOpen()
+    {
+        Form statusMonitor = Open(DialogEnums.StatusMonitorDialog);
+        Form accounts = Open(DialogEnums.UserAccountManagerDialog);
+        Send((IBaseForm)accounts, "{\"action\":\"OpenDialog\",\"data\":{\"dialog\":\"AddNewUserDialog\"}}");
+        Form addUser = DialogServicesManager.Instance.DialogForm.ChildForms.Last();
+        AppFixture.WaitFor(() => app.Ui(() => addUser.Visible));
+
+        Send((IBaseForm)accounts, "{\"action\":\"CloseDialog\"}");
+        Assert.True(app.Ui(() => !accounts.Visible && addUser.Visible && !statusMonitor.Enabled));
+        Send((IBaseForm)addUser, "{\"action\":\"CloseDialog\"}");
+        Assert.True(app.Ui(() => !addUser.Visible && statusMonitor.Enabled));
+        Send((IBaseForm)statusMonitor, "{\"action\":\"CloseDialog\"}");
     }
 
     [Fact]
@@ -140,18 +149,15 @@ public partial class AppTests
     public void LoginDialogHiddenAfterACancelledLoginIsReleased()
     {
         Form login = Open(DialogEnums.LoginDialog);
-        DataBetweenWinformServicesManager.Instance.IsLoginCancelled = true;
-        try
-        {
-            Send((IBaseForm)login, "{\"action\":\"CloseDialog\"}");
-            var released = (Form)typeof(DialogManager).GetField("loginDialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(DialogManager.Instance);
-            Assert.True(app.Ui(() => released.IsDisposed && !login.Visible && app.Main.Enabled));
-        }
-        finally
-        {
-            DataBetweenWinformServicesManager.Instance.IsLoginCancelled = false;
-            app.Ui(() => DialogManager.Instance.CreateRequiredDialog(new List<DialogEnums> { DialogEnums.LoginDialog }));
-        }
+        Send((IBaseForm)login, "{\"action\":\"CloseDialog\"}");
+        Assert.True(DataBetweenWinformServicesManager.Instance.IsLoginCancelled);
+        var released = (Form)typeof(DialogManager).GetField("loginDialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(DialogManager.Instance);
+        Assert.True(app.Ui(() => released.IsDisposed && !login.Visible && app.Main.Enabled));
+
+        Form again = Open(DialogEnums.LoginDialog);
+        Assert.True(app.Ui(() => again.Visible && !again.IsDisposed && !app.Main.Enabled));
+        Send((IBaseForm)again, "{\"action\":\"CloseDialog\"}");
+        Assert.True(app.Ui(() => !again.Visible && app.Main.Enabled));
     }
 
     [Fact]

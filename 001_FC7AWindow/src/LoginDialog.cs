@@ -10,6 +10,7 @@ using Common.Globals;
 using Common.WebMessage;
 using Microsoft.Web.WebView2.WinForms;
 using ServiceManager;
+using TorteRex.Common.Globals;
 
 namespace FC7AWindow
 {
@@ -55,6 +56,12 @@ namespace FC7AWindow
             {
                 //点击close按钮时，不会执行Dispose()方法，只有close按钮可以触发此事件
                 e.Cancel = true;
+
+                //点击登录界面的X关闭时，视为取消登录
+                if (DialogServicesManager.Instance.WhetherisFromCloseButton)
+                {
+                    DataBetweenWinformServicesManager.Instance.IsLoginCancelled = true;
+                }
             }
             catch (Exception ex)
             {

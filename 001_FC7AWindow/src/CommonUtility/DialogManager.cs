@@ -166,6 +166,12 @@ namespace FC7AWindow.CommonUtility
                         // form as the new current dialog.
                         DialogServicesManager.Instance.HideCurrentDialog();
 
+                        // 閉じる時に破棄されたダイアログは再生成
+                        if (batchOperationDialog.IsDisposed)
+                        {
+                            batchOperationDialog = new BatchOperationDialog();
+                        }
+
                         // Positioning inside ShowWindow uses the form recorded as PreDialogForm
                         // after registration, not the form that was hidden.
                         ShowWindow(batchOperationDialog, title);
@@ -203,6 +209,12 @@ namespace FC7AWindow.CommonUtility
 
                 case Common.DialogEnums.LoginDialog:
                     {
+                        // ログインキャンセル時に破棄されたダイアログは再生成
+                        if (loginDialog.IsDisposed)
+                        {
+                            loginDialog = new LoginDialog();
+                        }
+
                         ShowDialog(loginDialog, title);
                     }
                     break;

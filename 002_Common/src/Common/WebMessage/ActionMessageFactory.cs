@@ -53,8 +53,9 @@ namespace Common.WebMessage
         }
 
         /// <summary>
-        /// Closes the form with WhetherisFromCloseButton set, so its own close branch runs; a child
-        /// that branch left registered is hidden and its owner enabled again.
+        /// Closes the form with WhetherisFromCloseButton set, so its own close branch runs; the form,
+        /// when that branch left it a registered child, is hidden and its owner enabled again once
+        /// it has no child left.
         /// </summary>
         private static void CloseDialog(Form form)
         {
@@ -71,6 +72,8 @@ namespace Common.WebMessage
             DialogForm dialogForm = DialogServicesManager.Instance.DialogForm;
             if (dialogForm != null && dialogForm.ChildForms.Contains(form))
             {
+                // The page's own dialog is the child hidden, not the child opened last.
+                DialogServicesManager.Instance.SetChildDialog(dialogForm, form);
                 DialogServicesManager.Instance.CloseChildDialog(dialogForm);
             }
         }
