@@ -50,13 +50,15 @@ sealed class Device : IDisposable
 public partial class AppTests
 {
     /// <summary>
-    /// Program loads the root CA from ./Common.dll beside FC7AWindow.exe; in this test process the
-    /// current folder is the test host's, so it is loaded here from the same DLL.
+    /// Program loads the root CA from ./Common.dll and the tool ini from INIFile/ beside
+    /// FC7AWindow.exe; in this test process the current and program folders are the test host's,
+    /// so both are loaded here from the same files.
     /// </summary>
-    private static void LoadRootCert()
+    private static void LoadProgramFolderFiles()
     {
         Assert.True(CommonGlobalFunctions.LoadCertificatesFromPfx(Path.Combine(Support.BinDir, "Common.dll"), "Common.Certification.rootCA.crt", out var rootCert));
         CommonDeviceCommunicationManager.Default.RootCert = rootCert;
+        GlobalFunctions.UtilityToolIni = CommonLibrary.INIFileHandler.INICollection.Instance.GetINIFile(Path.Combine(Support.BinDir, "INIFile", "FC7AUtilityTool.ini"));
     }
 
     private static Form DialogField(string name)
@@ -81,7 +83,7 @@ public partial class AppTests
     [Fact]
     public void StatusMonitorSendsItsRequestPollsTheControllerAndClosesTheSession()
     {
-        LoadRootCert();
+        LoadProgramFolderFiles();
         using (var device = new Device())
         {
             CommonActionMethods.IsErrorStatusDialogReady = CommonActionMethods.IsNetworkSettingsDialogReady = true;
@@ -99,6 +101,7 @@ public partial class AppTests
             AppFixture.WaitFor(() => System.Text.RegularExpressions.Regex.IsMatch(app.PageText(((IBaseForm)statusMonitor).WebView).Substring(shown), "\"status\":\"RUN\",\"uptime\":[1-9][0-9]*,\"loggedIn\":true,\"lastRequest\":{\"shutdown\":true,\"reboot\":true}}"));
             Assert.Contains("receiveMessage({\"Message\":\"StatusMonitorData\",\"Data\":{\"typeNo\":\"FC7A-D16R4CS\"", app.PageText(((IBaseForm)statusMonitor).WebView).Substring(shown));
             Assert.Equal("FC7A-D16R4CS", MultiTypeHelper.Instance.CurrType);
+            Assert.False(GlobalObjects.Instanse.NeedUpdateOS);
 
             Send((IBaseForm)statusMonitor, "{\"action\":\"CloseDialog\"}");
             Assert.True(app.Ui(() => !statusMonitor.Visible && app.Main.Visible));
@@ -112,14 +115,12 @@ public partial class AppTests
     [Fact]
     public void ClosingTheBatchWindowWithAPendingOSUpdateRebootsTheControllerOnce()
     {
-        LoadRootCert();
-        using (var device = new Device())
+        LoadProgramFolderFiles();
+        using (var device = new Device("--os-version 0.9.0"))
         {
             Form statusMonitor = Open(DialogEnums.StatusMonitorDialog);
-            AppFixture.WaitFor(() => device.Count("GET /api/status") > 0);
+            AppFixture.WaitFor(() => GlobalObjects.Instanse.NeedUpdateOS);
             Form batch = Open(DialogEnums.BatchOperationDialog, "Batch");
-            GlobalObjects.Instanse.NeedUpdateOS = true;
-            GlobalObjects.Instanse.NeedCheckOSUpdate = false;
             GlobalObjects.Instanse.UpdateStatusMonitorSucceed = true;
             try
             {
@@ -143,7 +144,7 @@ public partial class AppTests
     [Fact]
     public void ASlowControllerIsPolledAgainEachPeriodAndTheWindowsStayUsable()
     {
-        LoadRootCert();
+        LoadProgramFolderFiles();
         using (var device = new Device("--delay 3"))
         {
             Form statusMonitor = Open(DialogEnums.StatusMonitorDialog);
@@ -166,7 +167,7 @@ public partial class AppTests
     [Fact]
     public async Task RequestsFailAndAreLoggedWhenTheControllerIsAbsentSlowOrNotSignedByTheRootCA()
     {
-        LoadRootCert();
+        LoadProgramFolderFiles();
         var link = new HttpsCommunication();
         long log = LogLength;
         GlobalFunctions.PreferenceIni.WriteValue("Ethernet", "Target IP Address", "127.0.0.1:" + Support.FreePort());

@@ -1,6 +1,5 @@
 using System.Reflection;
 using Common;
-using Common.Communications;
 using Common.Globals;
 using Common.WebMessage.ReceiveMessageData.BackupAndRestoreActionDTO;
 using FC7AWindow;
@@ -54,14 +53,12 @@ public partial class AppTests
     [InlineData(DialogEnums.ZUTLoginDialog, "FirstSetZutAccount", false)]
     [InlineData(DialogEnums.SDMemoryCardSettingsDialog, "SDMemoryCardDialogInitialize", false)]
     [InlineData(DialogEnums.AddNewUserDialog, "AddNewUserDialog_Reload", false)]
-    [InlineData(DialogEnums.FireWallDialog, "FirewallData", true)]
     [InlineData(DialogEnums.AuditLogDialog, "AuditLogDialog_Reload", false)]
     [InlineData(DialogEnums.UpdateExpansionModulesDialog, "GoToUpdateExpansionModulesDialog", false)]
     [InlineData(DialogEnums.ErrorStatusDialog, "ErrorStatusDialog", false)]
     [InlineData(DialogEnums.AboutDialog, "AboutDialog_Reload", false)]
     public void PageOpensADialogAsAChildAndItsCloseButtonClosesIt(DialogEnums dialog, string message, bool fromStatusMonitor)
     {
-        DataBetweenWinformServicesManager.Instance.FirewallSettings = new FirewallSettingsRes();
         DataBetweenWinformServicesManager.Instance.AuditLogDatas.IsOpenByMainForm = false;
         Form opener = fromStatusMonitor ? Open(DialogEnums.StatusMonitorDialog) : app.Main;
         try
@@ -133,13 +130,23 @@ public partial class AppTests
     }
 
     [Fact]
-    public void FirewallWithoutSettingsShowsTheConversionErrorBox()
+    public void FirewallShowsTheControllersSettingsAndWithoutThemTheConversionErrorBox()
     {
-        DataBetweenWinformServicesManager.Instance.FirewallSettings = null;
-        Form statusMonitor = Open(DialogEnums.StatusMonitorDialog);
-        Form firewall = Open(DialogEnums.FireWallDialog);
+        LoadProgramFolderFiles();
+        Form statusMonitor, firewall;
+        using (new Device())
+        {
+            statusMonitor = Open(DialogEnums.StatusMonitorDialog);
+            firewall = Open(DialogEnums.FireWallDialog);
+            Assert.True(app.Ui(() => firewall.Owner == statusMonitor && !statusMonitor.Enabled));
+            AppFixture.WaitFor(() => app.PageText(((IBaseForm)firewall).WebView).Contains("receiveMessage({\"Message\":\"FirewallData\",\"Data\":{\"enabled\":true,\"allowedPorts\":[443]}})"));
+            Send((IBaseForm)firewall, "{\"action\":\"CloseDialog\"}");
+        }
+
+        int shown = app.PageText(((IBaseForm)firewall).WebView).Length;
+        Open(DialogEnums.FireWallDialog);
         Assert.Equal(LocalesLanguage.Manager.GetLangString("STATUSMONITOR_FIREWALL_MESSAGE_CONVERTERROR"), CloseMessageBox());
-        Assert.DoesNotContain("FirewallData", app.PageText(((IBaseForm)firewall).WebView));
+        Assert.DoesNotContain("FirewallData", app.PageText(((IBaseForm)firewall).WebView).Substring(shown));
         Send((IBaseForm)firewall, "{\"action\":\"CloseDialog\"}");
         Assert.True(app.Ui(() => !firewall.Visible && statusMonitor.Enabled));
         Send((IBaseForm)statusMonitor, "{\"action\":\"CloseDialog\"}");

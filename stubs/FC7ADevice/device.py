@@ -3,14 +3,16 @@
 FC7A Utility Tool's HttpsCommunication from its own state. Its certificate (server.crt, server.key)
 is signed by the root CA that ships in Common.dll as Common.Certification.rootCA.crt.
 
-  GET  /api/status   {"typeNo", "status", "uptime", "loggedIn", "lastRequest"}; status is RUN, or
-                     REBOOTING for REBOOT_SECONDS after a reboot request (then RUN, uptime from 0),
-                     or STOPPED after a shut-down request without reboot
+  GET  /api/status   {"typeNo", "osVersion", "status", "uptime", "loggedIn", "lastRequest"}; status
+                     is RUN, or REBOOTING for REBOOT_SECONDS after a reboot request (then RUN,
+                     uptime from 0), or STOPPED after a shut-down request without reboot
+  GET  /api/firewall the firewall settings (--firewall, a JSON object)
   POST /api/request  {"shutdown": bool, "reboot": bool}: recorded, and a session is logged in
   POST /api/logout   the session is logged out
 
 Each connection and request is printed on standard output.
 Usage: device.py [--port 8443] [--cert server.crt --key server.key | --pem file] [--delay seconds]
+                 [--os-version 1.0.0] [--firewall JSON]
 """
 import argparse, json, os, ssl, threading, time
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
@@ -20,8 +22,10 @@ TYPE_NO = "FC7A-D16R4CS"
 
 
 class Controller:
-    def __init__(self):
+    def __init__(self, os_version, firewall):
         self.lock = threading.Lock()
+        self.os_version = os_version
+        self.firewall = firewall
         self.started = time.time()
         self.rebooting_until = 0.0
         self.stopped = False
@@ -32,7 +36,7 @@ class Controller:
         with self.lock:
             now = time.time()
             state = "STOPPED" if self.stopped else "REBOOTING" if now < self.rebooting_until else "RUN"
-            return {"typeNo": TYPE_NO, "status": state, "uptime": 0 if state != "RUN" else int(now - self.started),
+            return {"typeNo": TYPE_NO, "osVersion": self.os_version, "status": state, "uptime": 0 if state != "RUN" else int(now - self.started),
                     "loggedIn": self.logged_in, "lastRequest": self.last_request}
 
     def request(self, shutdown, reboot):
@@ -68,6 +72,8 @@ class Handler(BaseHTTPRequestHandler):
         print("GET", self.path, flush=True)
         if self.path == "/api/status":
             self.answer(200, self.server.controller.status())
+        elif self.path == "/api/firewall":
+            self.answer(200, self.server.controller.firewall)
         else:
             self.answer(404, {"error": "not found"})
 
@@ -108,11 +114,14 @@ def main():
     parser.add_argument("--key", default=os.path.join(here, "server.key"))
     parser.add_argument("--pem", help="certificate and key in one file")
     parser.add_argument("--delay", type=float, default=0.0, help="seconds before each answer")
+    parser.add_argument("--os-version", default="1.0.0", help="the controller's OS version")
+    parser.add_argument("--firewall", type=json.loads, default={"enabled": True, "allowedPorts": [443]},
+                        help="the firewall settings, a JSON object")
     args = parser.parse_args()
     server = Server(("127.0.0.1", args.port), Handler)
     server.context = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
     server.context.load_cert_chain(args.pem or args.cert, None if args.pem else args.key)
-    server.controller = Controller()
+    server.controller = Controller(args.os_version, args.firewall)
     server.delay = args.delay
     print("LISTENING", args.port, flush=True)
     server.serve_forever()

@@ -4,8 +4,8 @@
  * after DataBetweenWinformServicesManager.TimeoutTimes seconds; the controller's certificate must
  * chain to CommonDeviceCommunicationManager.Default.RootCert. A failed request is logged and gives
  * null or false.
- * Requests: GET api/status (the controller's status as JSON), POST api/request
- * {"shutdown":bool,"reboot":bool}, POST api/logout.
+ * Requests: GET api/status (the controller's status as JSON), GET api/firewall (its firewall
+ * settings), POST api/request {"shutdown":bool,"reboot":bool}, POST api/logout.
  */
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
@@ -34,6 +34,15 @@ namespace Common.Communications
         public async Task<string> GetStatus()
         {
             return await Send(HttpMethod.Get, "api/status", null);
+        }
+
+        /// <summary>
+        /// The controller's firewall settings; null when the request failed.
+        /// </summary>
+        public async Task<FirewallSettingsRes> GetFirewallSettings()
+        {
+            string settings = await Send(HttpMethod.Get, "api/firewall", null);
+            return settings == null ? null : JsonConvert.DeserializeObject<FirewallSettingsRes>(settings);
         }
 
         /// <summary>

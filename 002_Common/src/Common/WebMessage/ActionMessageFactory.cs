@@ -1,12 +1,14 @@
 /*
  * The actions a page can ask the program for, by name, as WebMessageManager runs them. Each takes
  * the web view the message came from and the message's data:
- *   OpenDialog          {"dialog": DialogEnums name, "title": text}
+ *   OpenDialog          {"dialog": DialogEnums name, "title": text}; FireWallDialog first reads
+ *                       the controller's firewall settings
  *   CloseDialog         closes the page's own dialog as its close button does
  *   OpenUsersManual     {"topic": DialogNameEnums name}
  *   OpenRevisionHistory
  *   GetClipboardText    answers with the clipboard's text
  */
+using Common.Globals;
 using Microsoft.Web.WebView2.WinForms;
 using Newtonsoft.Json.Linq;
 using TorteRex.Common.Globals;
@@ -22,11 +24,16 @@ namespace Common.WebMessage
 
         public static void RegisterAllAction()
         {
-            Actions["OpenDialog"] = (view, data) =>
+            Actions["OpenDialog"] = async (view, data) =>
             {
                 DialogEnums dialog = (DialogEnums)Enum.Parse(typeof(DialogEnums), (string)data["dialog"]);
+                if (dialog == DialogEnums.FireWallDialog)
+                {
+                    // The firewall page gets the settings the controller answers now; none after a failed read.
+                    DataBetweenWinformServicesManager.Instance.FirewallSettings = await DataBetweenWinformServicesManager.Instance.HttpsCommunication.GetFirewallSettings();
+                }
                 DialogServicesManager.Instance.OpenDialog(dialog, (string)data["title"] ?? string.Empty);
-                return Succeeded(null);
+                return new WebMessageResponse { Result = true };
             };
             Actions["CloseDialog"] = (view, data) =>
             {

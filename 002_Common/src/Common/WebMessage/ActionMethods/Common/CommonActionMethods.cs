@@ -1,11 +1,12 @@
 /*
  * The status monitor's shared state: the ready flags its dependent dialogs set when their pages
  * have loaded, and the polling that posts the controller's status to the status monitor's page
- * once GlobalFunctions.ReleasTaskLock lets it start.
+ * once GlobalFunctions.ReleasTaskLock lets it start, noting an OS update the controller needs.
  */
 using Common.Globals;
 using Common.Log;
 using Common.MultiType;
+using CommonLibrary;
 using Microsoft.Web.WebView2.WinForms;
 using Newtonsoft.Json.Linq;
 using ServiceManager;
@@ -57,6 +58,11 @@ namespace Common.WebMessage.ActionMethods.Common
                     {
                         JObject data = JObject.Parse(status);
                         MultiTypeHelper.Instance.CurrType = (string)data["typeNo"] ?? string.Empty;
+                        // An OS older than the OS update file the tool ships is to be updated.
+                        if (CommonGlobalFunctions.CompareVersion((string)data["osVersion"], GlobalFunctions.GetOSVersionInTool(), false) == CommonLibrary.Enums.VersionCompareResult.MISMATCH_BIGGER)
+                        {
+                            GlobalObjects.Instanse.NeedUpdateOS = true;
+                        }
                         await WebMessageManager.Instance.PostMessageToJs(webView, MessagePostEnums.StatusMonitorData, data);
                     }
                     await Task.Delay(POLLING_PERIOD, token);
