@@ -36,7 +36,8 @@ class Controller:
         with self.lock:
             now = time.time()
             state = "STOPPED" if self.stopped else "REBOOTING" if now < self.rebooting_until else "RUN"
-            return {"typeNo": TYPE_NO, "osVersion": self.os_version, "status": state, "uptime": 0 if state != "RUN" else int(now - self.started),
+            return {"typeNo": TYPE_NO, "osVersion": self.os_version, "status": state,
+                    "uptime": 0 if state != "RUN" else int(now - self.started),
                     "loggedIn": self.logged_in, "lastRequest": self.last_request}
 
     def request(self, shutdown, reboot):

@@ -29,7 +29,8 @@ namespace Common.WebMessage
                 DialogEnums dialog = (DialogEnums)Enum.Parse(typeof(DialogEnums), (string)data["dialog"]);
                 if (dialog == DialogEnums.FireWallDialog)
                 {
-                    // The firewall page gets the settings the controller answers now; none after a failed read.
+                    // The firewall page gets the settings the controller answers now; none after a
+                    // failed read.
                     DataBetweenWinformServicesManager.Instance.FirewallSettings = await DataBetweenWinformServicesManager.Instance.HttpsCommunication.GetFirewallSettings();
                 }
                 DialogServicesManager.Instance.OpenDialog(dialog, (string)data["title"] ?? string.Empty);

@@ -49,7 +49,8 @@ namespace TorteRex.Common.Globals
         public bool IsAllStatusMonitorDialogReady { get; set; }
 
         /// <summary>
-        /// An OS update is waiting for the controller's reboot.
+        /// The controller's OS is older than the OS update file the tool ships; the update waits
+        /// for the controller's reboot.
         /// </summary>
         public bool NeedUpdateOS { get; set; }
 
