@@ -191,6 +191,17 @@ public partial class AppTests
     }
 
     [Fact]
+    public void MessagesAndAnswersSentFromAnotherThreadReachThePage()
+    {
+        var view = app.Main.WebView;
+        Task.Run(() => WebMessageManager.Instance.PostMessageToJs(view, Common.WebMessage.MessagePostEnums.StatusMonitorData, "from a worker")).Wait();
+        Task.Run(() => WebMessageManager.Instance.WebMessageProcessor(view, "{\"id\":\"worker-1\",\"action\":\"NoSuchAction\"}")).Wait();
+        string page = app.PageText(view);
+        Assert.Contains("receiveMessage({\"Message\":\"StatusMonitorData\",\"Data\":\"from a worker\"})", page);
+        Assert.Contains("receiveResponse(\"worker-1\", {\"Result\":false", page);
+    }
+
+    [Fact]
     public void ContextMenuKeepsTheTextBoxCommandsAndShowsNoneOutsideATextBox()
     {
         var shown = new List<string>();

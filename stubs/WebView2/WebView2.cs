@@ -7,7 +7,8 @@
  * returns "null". The input box at its foot raises WebMessageReceived with the typed text on
  * Enter, as the page's chrome.webview.postMessage would; a right click raises
  * ContextMenuRequested, with a text box's items in the input box and none of them elsewhere, and
- * shows the items left unless Handled.
+ * shows the items left unless Handled. CoreWebView2 read off the UI thread throws, as it does in
+ * the real control.
  */
 using System.ComponentModel;
 using System.Text;
@@ -45,7 +46,20 @@ namespace Microsoft.Web.WebView2.WinForms
             input.ContextMenu = page.ContextMenu = new ContextMenu();
         }
 
-        public CoreWebView2 CoreWebView2 { get; private set; }
+        private CoreWebView2 core;
+
+        /// <summary>
+        /// As in the real control, read only on the thread that created the control.
+        /// </summary>
+        public CoreWebView2 CoreWebView2
+        {
+            get
+            {
+                if (InvokeRequired) throw new InvalidOperationException("CoreWebView2 is read on a thread other than the control's UI thread.");
+                return core;
+            }
+            private set { core = value; }
+        }
         public bool AllowExternalDrop { get; set; }
         public CoreWebView2CreationProperties CreationProperties { get; set; }
         public Color DefaultBackgroundColor { get; set; }

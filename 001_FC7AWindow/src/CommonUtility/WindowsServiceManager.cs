@@ -40,7 +40,9 @@ namespace FC7AWindow.CommonUtility
         {
 
             var webview = view as Microsoft.Web.WebView2.WinForms.WebView2;
-            if (webview != null && webview.CoreWebView2 != null)
+            // CoreWebView2 can be read on the UI thread only, so from another thread it is read
+            // inside Invoke.
+            if (webview != null && (webview.InvokeRequired || webview.CoreWebView2 != null))
             {
                 string jsString = JavascriptManager.Instance.PostMessageForJavaScript(funcName, arg);
 
@@ -52,7 +54,10 @@ namespace FC7AWindow.CommonUtility
                     // 別のスレッドから呼ばれた場合の処理。
                     webview.Invoke(new Action(async () =>
                         {
-                            await JavascriptManager.Instance.CallJavaScript(webview, jsString);
+                            if (webview.CoreWebView2 != null)
+                            {
+                                await JavascriptManager.Instance.CallJavaScript(webview, jsString);
+                            }
                         })
                     );
                 }
@@ -76,14 +81,19 @@ namespace FC7AWindow.CommonUtility
             string jsString = JavascriptManager.Instance.GetJavaScriptStringForResponse(funcName, messageID, response);
 
             var webview = view as Microsoft.Web.WebView2.WinForms.WebView2;
-            if (webview != null && webview.CoreWebView2 != null)
+            // CoreWebView2 can be read on the UI thread only, so from another thread it is read
+            // inside Invoke.
+            if (webview != null && (webview.InvokeRequired || webview.CoreWebView2 != null))
             {
                 if (webview.InvokeRequired)
                 {
                     // 別のスレッドから呼ばれた場合の処理。
                     webview.Invoke(new Action(async () =>
                     {
-                        await JavascriptManager.Instance.CallJavaScript(webview, jsString);
+                        if (webview.CoreWebView2 != null)
+                        {
+                            await JavascriptManager.Instance.CallJavaScript(webview, jsString);
+                        }
                     })
                     );
                 }
