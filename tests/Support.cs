@@ -50,12 +50,13 @@ static class Support
     /// <summary>
     /// Starts "mono exe args" in dir with its own temp and schtasks folders, stubs/bin first on
     /// PATH. With configHome (the FC7A tool's settings folder, XDG_CONFIG_HOME) its output is not
-    /// captured; without, standard output and error are, for Run.
+    /// captured; without, standard output and error are, for Run. lang sets the locale (LANG).
     /// </summary>
-    public static Process StartMono(string dir, string tmp, string args, string configHome = null)
+    public static Process StartMono(string dir, string tmp, string args, string configHome = null, string lang = null)
     {
         var info = new ProcessStartInfo("mono", args) { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardOutput = configHome == null, RedirectStandardError = configHome == null };
         if (configHome != null) info.EnvironmentVariables["XDG_CONFIG_HOME"] = configHome;
+        if (lang != null) info.EnvironmentVariables["LANG"] = lang;
         info.EnvironmentVariables["TMPDIR"] = tmp;
         info.EnvironmentVariables["SCHTASKS_DIR"] = Path.Combine(tmp, "schtasks");
         info.EnvironmentVariables["PATH"] = StubsBin + ":" + Environment.GetEnvironmentVariable("PATH");

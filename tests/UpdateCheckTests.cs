@@ -8,7 +8,7 @@ using Xunit;
 public class UpdateCheckTests : IDisposable
 {
     private const string TASK = "ToastNotification_UpdateCheckForDotNet";
-    private readonly string app = Support.NewTempDir();
+    private readonly string app = Directory.CreateDirectory(Path.Combine(Support.NewTempDir(), "Update Check")).FullName;
     private readonly string tmp = Support.NewTempDir();
 
     public UpdateCheckTests()
@@ -113,12 +113,12 @@ public class UpdateCheckTests : IDisposable
     {
         WritePreference("http://127.0.0.1:1/");
         File.WriteAllText(ArgumentFile, "CHECK Japanese FC7A");
-        var run = Support.Run(Support.StartMono(app, tmp, "UpdateCheck.exe -ToastActivated action=Later"));
+        var run = Support.Run(Support.StartMono(app, tmp, "UpdateCheck.exe -ToastActivated action=Later", lang: "de_DE.UTF-8"));
         Assert.Equal(0, run.ExitCode);
         Assert.False(File.Exists(ArgumentFile));
         string task = File.ReadAllText(TaskFile);
-        Assert.Contains("/create /tn " + TASK + " /tr " + Path.Combine(app, "UpdateCheck.exe") + " CHECK Japanese FC7A /sc once", task);
-        Assert.Contains("/sd " + DateTime.Now.AddDays(1).ToString("yyyy/MM/dd"), task);
+        Assert.Contains("/create /tn " + TASK + " /tr \"" + Path.Combine(app, "UpdateCheck.exe") + "\" CHECK Japanese FC7A /sc once", task);
+        Assert.Contains("/sd " + DateTime.Now.AddDays(1).ToString("dd.MM.yyyy", System.Globalization.CultureInfo.InvariantCulture), task);
     }
 
     [Fact]
@@ -133,7 +133,7 @@ public class UpdateCheckTests : IDisposable
 
     public void Dispose()
     {
-        Directory.Delete(app, true);
+        Directory.Delete(Path.GetDirectoryName(app), true);
         Directory.Delete(tmp, true);
     }
 }

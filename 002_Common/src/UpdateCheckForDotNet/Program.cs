@@ -17,6 +17,8 @@ using Microsoft.Toolkit.Uwp.Notifications;
 using TorteRex.Common;
 using TorteRex.Common.Globals;
 using System.Diagnostics;
+using System.Globalization;
+using System.Text.RegularExpressions;
 using CommonLibrary;
 using GlobalFunctions = UpdateCheckForDotNet.Common.GlobalFunctions;
 namespace UpdateCheckForDotNet
@@ -100,7 +102,7 @@ namespace UpdateCheckForDotNet
                     // confirmation prompt, and the exit code is not checked, so a missing task
                     // does not stop the run.
                     var argument = $"/delete /tn \"ToastNotification_UpdateCheckForDotNet\" /f";
-                    Process proc = new Process
+                    using Process proc = new Process
                     {
                         StartInfo = new ProcessStartInfo
                         {
@@ -175,18 +177,21 @@ namespace UpdateCheckForDotNet
         static void Later(bool excute)
         {
             string exePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UpdateCheck.exe");
-            // Quotes are stripped because the whole command is wrapped in quotes after /tr below.
-            string argument = exePath + " " + Constants.ArgumentCheck + " " + GlobalFunctions.Language.Replace("\"", string.Empty) + " " + GlobalFunctions.ApplicationName.Replace("\"", string.Empty);
+            // Quotes are stripped because the whole command is wrapped in quotes after /tr below;
+            // the program's path is quoted inside it (\") so that a path with spaces stays whole.
+            string argument = "\\\"" + exePath + "\\\" " + Constants.ArgumentCheck + " " + GlobalFunctions.Language.Replace("\"", string.Empty) + " " + GlobalFunctions.ApplicationName.Replace("\"", string.Empty);
             // Creates a one-time task at the current clock time on the next day, so a run at 14:05
             // schedules the next check for 14:05 tomorrow. /f overwrites an existing task with the
-            // same name.
-            string cmdArgument = $"/create /tn \"ToastNotification_UpdateCheckForDotNet\" /tr \"{argument}\" /sc once /st {DateTime.Now.ToString("HH:mm")} /sd {DateTime.Now.AddDays(1).ToString("yyyy/MM/dd")} /f";
+            // same name. schtasks reads /st as HH:mm and /sd in the order and separator of the
+            // system's short date, with a two-digit day and month and a four-digit year.
+            string dateFormat = Regex.Replace(CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern, "d+|M+|y+", m => m.Value[0] == 'y' ? "yyyy" : new string(m.Value[0], 2));
+            string cmdArgument = $"/create /tn \"ToastNotification_UpdateCheckForDotNet\" /tr \"{argument}\" /sc once /st {DateTime.Now.ToString("HH:mm", CultureInfo.InvariantCulture)} /sd {DateTime.Now.AddDays(1).ToString(dateFormat)} /f";
 
             try
             {
                 if (excute)
                 {
-                    Process proc = new Process
+                    using Process proc = new Process
                     {
                         StartInfo = new ProcessStartInfo
                         {
