@@ -161,7 +161,7 @@ namespace FC7AWindow
                 //コマンド
                 string command = @"/query /tn ""ToastNotification_UpdateCheckForDotNet""";
                 // 実行するコマンドのプロセスを作成
-                Process cmd = new Process()
+                using Process cmd = new Process()
                 {
                     StartInfo = new ProcessStartInfo()
                     {
@@ -200,7 +200,7 @@ namespace FC7AWindow
                     // For example, with Japanese selected the arguments become CHECK Japanese
                     // followed by the model-family prefix.
                     string arg = "CHECK " + Lang + " FC7A";
-                    Process start_check = new Process()
+                    using Process start_check = new Process()
                     {
                         StartInfo = new ProcessStartInfo()
                         {

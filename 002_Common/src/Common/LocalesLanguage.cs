@@ -65,7 +65,7 @@ namespace Common
             {
                 // A null stream means no resource has that name; the document then stays null and
                 // lookups for that language return empty.
-                Stream? stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(path);
+                using Stream? stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(path);
                 if (stream != null)
                 {
                     document = JsonDocument.Parse(stream);
