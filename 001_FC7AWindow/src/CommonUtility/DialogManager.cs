@@ -591,6 +591,11 @@ namespace FC7AWindow.CommonUtility
                         UninitializeDialog(userAccountManagerDialog);
                         break;
 
+                    //工場出荷設定の復元ダイアログ
+                    case Common.DialogEnums.FactoryResetDialog:
+                        UninitializeDialog(factoryResetDialog);
+                        break;
+
                     //ZUTログインダイアログ
                     case Common.DialogEnums.ZUTLoginDialog:
                         UninitializeDialog(zutLoginDialog);
