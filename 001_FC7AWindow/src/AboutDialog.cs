@@ -1,5 +1,5 @@
 /*
- * Shows the About route in a fixed dialog whose close requests are always cancelled. CreateAsync
+ * Shows the About route in a fixed dialog whose users' close requests are cancelled. CreateAsync
  * builds the form and then awaits ExtensionsForm, which sets up WebView2 and navigates to
  * htmlPath; after that, ReloadWebView posts a reload message to the page that is already loaded.
  */
@@ -67,9 +67,9 @@ namespace FC7AWindow
         {
             try
             {
-                // Every close request that raises FormClosing is cancelled, so Close() alone never
-                // closes this dialog.
-                e.Cancel = true; // Prevent form from closing
+                // A user's close request, Close() included, is cancelled, so Close() alone never
+                // closes this dialog; shutdown, application exit and the owner's close pass.
+                e.Cancel = e.CloseReason == CloseReason.UserClosing; // Prevent form from closing
             }
             catch (Exception ex)
             {

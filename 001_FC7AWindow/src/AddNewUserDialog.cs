@@ -1,5 +1,5 @@
 /*
- * Hosts the add-user route in a fixed-size dialog that FormClosing never lets close. The async
+ * Hosts the add-user route in a fixed-size dialog that a user's close never closes. The async
  * factory builds the form and awaits the shared ExtensionsForm setup, which reads htmlPath to
  * navigate. After that, ReloadWebView reaches the loaded page only through a posted message, and
  * disposing the form also disposes its WebView.
@@ -66,9 +66,9 @@ namespace FC7AWindow
         {
             try
             {
-                // All FormClosing requests are cancelled, so calling Close() does not close this
-                // form.
-                e.Cancel = true; // Prevent form from closing
+                // A user's close request, Close() included, is cancelled, so calling Close() does
+                // not close this form; shutdown, application exit and the owner's close pass.
+                e.Cancel = e.CloseReason == CloseReason.UserClosing; // Prevent form from closing
             }
             catch (Exception ex)
             {

@@ -2,7 +2,7 @@
  * Shows the audit log route in a fixed 800 by 364 dialog and pushes audit data into the page.
  * After CreateAsync has run ExtensionsForm, ReloadWebView reads the shared AuditLogDatas object
  * and posts it with one of two message kinds, chosen by whether the main form opened the dialog.
- * Close requests are cancelled, and disposing the form releases the WebView.
+ * A user's close requests are cancelled, and disposing the form releases the WebView.
  */
 using Microsoft.Web.WebView2.WinForms;
 
@@ -66,8 +66,9 @@ namespace FC7AWindow
         {
             try
             {
-                // Every FormClosing is cancelled, so Close() never closes this dialog.
-                e.Cancel = true; // Prevent form from closing
+                // A user's close request, Close() included, is cancelled, so Close() never closes
+                // this dialog; shutdown, application exit and the owner's close pass.
+                e.Cancel = e.CloseReason == CloseReason.UserClosing; // Prevent form from closing
             }
             catch (Exception ex)
             {

@@ -2,7 +2,7 @@
  * Hosts the batch operation web page in a WebView2 and keeps one form instance that is reused
  * instead of closed. CreateAsync builds the form and awaits ExtensionsForm before returning it.
  * Each time the dialog is shown again, ReloadWebView registers the required dialogs and posts an
- * activation event to the page. The closing handler cancels every close. A close from the tree
+ * activation event to the page. The closing handler cancels a user's close. A close from the tree
  * view close button also steps back to the previous dialog and clears the batch operation flag,
  * and a pending OS update sends a reboot request and stops polling.
  */
@@ -50,7 +50,7 @@ namespace FC7AWindow
             try
             {
                 //点击close按钮时，不会执行Dispose()方法，只有close按钮可以触发此事件
-                e.Cancel = true;
+                e.Cancel = e.CloseReason == CloseReason.UserClosing;
 
                 //判断是否是通过点击Tree View节点的Close按钮来关闭窗体的
                 if (DialogServicesManager.Instance.WhetherisFromCloseButton)

@@ -1,6 +1,6 @@
 /*
  * Hosts the error status web page in a WebView2 that can only be hidden, not closed: the control
- * box is removed and every close is cancelled. CreateAsync finishes setup through ExtensionsForm.
+ * box is removed and a user's close is cancelled. CreateAsync finishes setup through ExtensionsForm.
  * NavigationCompleted marks the page as ready in CommonActionMethods.IsErrorStatusDialogReady.
  * ReloadWebView posts the ErrorStatusDialog message to the page whenever the dialog is reused.
  */
@@ -38,7 +38,7 @@ namespace FC7AWindow
             try
             {
                 //点击close按钮时，不会执行Dispose()方法，只有close按钮可以触发此事件
-                e.Cancel = true;
+                e.Cancel = e.CloseReason == CloseReason.UserClosing;
             }
             catch (Exception ex)
             {

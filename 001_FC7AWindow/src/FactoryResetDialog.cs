@@ -58,7 +58,7 @@ namespace FC7AWindow
         {
 
             //点击close按钮时，不会执行Dispose()方法，只有close按钮可以触发此事件
-            e.Cancel = true;
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
 
             //判断是否是通过点击Tree View节点的Close按钮来关闭窗体的
             if (TorteRex.Common.Globals.DialogServicesManager.Instance.WhetherisFromCloseButton)

@@ -2,7 +2,7 @@
  * Shows firewall settings from the controller in an embedded web page, and reports a localized
  * error when that data is missing. ReloadWebView takes the FirewallSettings shared through
  * DataBetweenWinformServicesManager and posts them to the page as FirewallData.
- * NavigationCompleted sets IsFirewallDialogReady. Every close is cancelled so the instance is
+ * NavigationCompleted sets IsFirewallDialogReady. A user's close is cancelled so the instance is
  * reused, and a close from the tree view close button also detaches the owner and closes the
  * current child dialog.
  */
@@ -74,7 +74,7 @@ namespace FC7AWindow
         {
 
             //点击close按钮时，不会执行Dispose()方法，只有close按钮可以触发此事件
-            e.Cancel = true;
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
 
             //判断是否是通过点击Tree View节点的Close按钮来关闭窗体的
             if (TorteRex.Common.Globals.DialogServicesManager.Instance.WhetherisFromCloseButton)

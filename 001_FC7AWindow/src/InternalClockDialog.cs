@@ -59,7 +59,7 @@ namespace FC7AWindow
             try
             {
                 //点击close按钮时，不会执行Dispose()方法，只有close按钮可以触发此事件
-                e.Cancel = true;
+                e.Cancel = e.CloseReason == CloseReason.UserClosing;
             }
             catch (Exception ex)
             {

@@ -1,7 +1,7 @@
 /*
  * Hosts the login web page in a WebView2 and sends it the stored login data on each reload.
  * CreateAsync finishes setup through ExtensionsForm. ReloadWebView registers LoginDialog as
- * required and posts LoginDialogData as LoginInformation. The closing handler cancels every close
+ * required and posts LoginDialogData as LoginInformation. The closing handler cancels a user's close
  * so the instance is reused. When the form is hidden after a cancelled login, the visibility
  * handler unregisters LoginDialog, undoing the registration made in ReloadWebView.
  */
@@ -55,7 +55,7 @@ namespace FC7AWindow
             try
             {
                 //点击close按钮时，不会执行Dispose()方法，只有close按钮可以触发此事件
-                e.Cancel = true;
+                e.Cancel = e.CloseReason == CloseReason.UserClosing;
 
                 //点击登录界面的X关闭时，视为取消登录
                 if (DialogServicesManager.Instance.WhetherisFromCloseButton)

@@ -51,15 +51,16 @@ namespace FC7AWindow
             return form;
         }
         /// <summary>
-        /// Setting Cancel on every close request keeps the form alive; it is released only through
-        /// Dispose, whose Disposed handler also disposes the WebView2.
+        /// Setting Cancel on a user's close request keeps the form alive; it is released through
+        /// Dispose, whose Disposed handler also disposes the WebView2. Shutdown, application exit
+        /// and the owner's close are not cancelled.
         /// </summary>
         private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             try
             {
                 // ユーザーが閉じる操作を行った場合、閉じないようにする
-                e.Cancel = true;
+                e.Cancel = e.CloseReason == CloseReason.UserClosing;
             }
             catch (Exception ex)
             {

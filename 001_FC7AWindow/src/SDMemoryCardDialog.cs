@@ -50,15 +50,16 @@ namespace FC7AWindow
         }
 
         /// <summary>
-        /// Cancels every close request, so the form survives until Dispose, and the Disposed
-        /// handler then disposes the WebView2.
+        /// Cancels a user's close request, so the form survives until Dispose, and the Disposed
+        /// handler then disposes the WebView2. Shutdown, application exit and the owner's close
+        /// are not cancelled.
         /// </summary>
         private void SDMemoryCardDialog_FormClosing(object sender, FormClosingEventArgs e)
         {
             try
             {
                 // ユーザーが閉じる操作を行った場合、閉じないようにする
-                e.Cancel = true;
+                e.Cancel = e.CloseReason == CloseReason.UserClosing;
             }
             catch (Exception ex)
             {

@@ -81,7 +81,7 @@ namespace FC7AWindow
 		#region Event
 
 		/// <summary>
-		/// Cancel is set first, so the form survives every close request. Teardown runs only when
+		/// Cancel is set first, so the form survives a user's close request. Teardown runs only when
 		/// DialogServicesManager marks the close as coming from the close button. The steps run in
 		/// order, and an exception in any of them skips the rest, logout included, and is only
 		/// logged. As an async void handler, the logout may still be running after the closing
@@ -91,7 +91,7 @@ namespace FC7AWindow
 		{
 			try
 			{
-				e.Cancel = true;
+				e.Cancel = e.CloseReason == CloseReason.UserClosing;
 
 				if (DialogServicesManager.Instance.WhetherisFromCloseButton)
 				{

@@ -1,7 +1,7 @@
 /*
  * Shows the target IP address settings page in a dialog with no control box. CreateAsync awaits
  * ExtensionsForm before handing the form out. ReloadWebView then creates its empty list of
- * required dialogs and posts GotoTargetIPAddressSettingsDialog to the page. Every close request is
+ * required dialogs and posts GotoTargetIPAddressSettingsDialog to the page. A user's close request is
  * cancelled, so Close never removes the form, while disposal also disposes the web view.
  */
 using Common;
@@ -69,9 +69,9 @@ namespace FC7AWindow
 		{
 			try
 			{
-				// Unconditional, so no close request passes, whether from the user or from code
-				// calling Close.
-				e.Cancel = true;
+				// No close request from the user or from code calling Close passes; shutdown,
+				// application exit and the owner's close do.
+				e.Cancel = e.CloseReason == CloseReason.UserClosing;
 			}
 			catch (Exception ex)
 			{

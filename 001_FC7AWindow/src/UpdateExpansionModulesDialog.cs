@@ -1,7 +1,7 @@
 /*
  * Shows the expansion module update page in a dialog with no control box. CreateAsync awaits
  * ExtensionsForm before returning the form. ReloadWebView creates the required dialogs and then
- * posts GoToUpdateExpansionModulesDialog so the page switches to this view. Close requests are all
+ * posts GoToUpdateExpansionModulesDialog so the page switches to this view. A user's close requests are
  * cancelled, and disposing the form disposes its web view.
  */
 using Common;
@@ -77,10 +77,10 @@ namespace FC7AWindow
         {
             try
             {
-                // Every close is cancelled whatever its source, so Close never removes this
-                // dialog; only disposal ends it, and the Disposed handler then disposes the web
-                // view.
-                e.Cancel = true;
+                // A user's close, Close() included, is cancelled, so Close never removes this
+                // dialog; disposal ends it, and the Disposed handler then disposes the web view.
+                // Shutdown, application exit and the owner's close are not cancelled.
+                e.Cancel = e.CloseReason == CloseReason.UserClosing;
             }
             catch (Exception ex)
             {

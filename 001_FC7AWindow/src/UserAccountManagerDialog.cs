@@ -2,7 +2,7 @@
  * Hosts the user account settings page in a dialog with no control box and marks it ready after
  * each page load. CreateAsync awaits ExtensionsForm before returning the form. ReloadWebView
  * creates the required dialogs and posts GotoUserAccountSettingsDialog. The readiness flag it sets
- * is shared with StatusMonitorDialog, which clears it before recreating this dialog. Every close
+ * is shared with StatusMonitorDialog, which clears it before recreating this dialog. A user's close
  * request is cancelled, and disposal also disposes the web view.
  */
 using Common;
@@ -58,7 +58,7 @@ namespace FC7AWindow
         {
             try
             {
-                e.Cancel = true;
+                e.Cancel = e.CloseReason == CloseReason.UserClosing;
             }
             catch (Exception ex)
             {

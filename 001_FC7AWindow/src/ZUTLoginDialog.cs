@@ -1,6 +1,6 @@
 /*
  * Hosts the ZUT login page and works through DialogServicesManager state. ReloadWebView posts
- * FirstSetZutAccount to the page with a null payload. Every close request is cancelled. A
+ * FirstSetZutAccount to the page with a null payload. A user's close request is cancelled. A
  * close-button close detaches the owner, closes the current child dialog and, if a login callback
  * is pending, invokes it once with empty username and password and then clears it.
  */
@@ -87,7 +87,7 @@ namespace FC7AWindow
 
         private void ZUTLoginDialog_FormClosing(object sender, FormClosingEventArgs e)
         {
-            e.Cancel = true;
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
             if (DialogServicesManager.Instance.WhetherisFromCloseButton)
             {
                 // With the owner cleared, this form no longer minimizes, closes or stays on top
