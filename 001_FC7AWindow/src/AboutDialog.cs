@@ -1,5 +1,5 @@
 /*
- * Shows the About route in a fixed dialog whose users' close requests are cancelled. CreateAsync
+ * Shows the About route in a fixed dialog whose user close requests are cancelled. CreateAsync
  * builds the form and then awaits ExtensionsForm, which sets up WebView2 and navigates to
  * htmlPath; after that, ReloadWebView posts a reload message to the page that is already loaded.
  */

@@ -1,6 +1,6 @@
 /*
  * Hosts the error status web page in a WebView2 that can only be hidden, not closed: the control
- * box is removed and a user's close is cancelled. CreateAsync finishes setup through ExtensionsForm.
+ * box is removed and user closes are cancelled. CreateAsync finishes setup through ExtensionsForm.
  * NavigationCompleted marks the page as ready in CommonActionMethods.IsErrorStatusDialogReady.
  * ReloadWebView posts the ErrorStatusDialog message to the page whenever the dialog is reused.
  */

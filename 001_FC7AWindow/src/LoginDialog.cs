@@ -1,8 +1,8 @@
 /*
  * Hosts the login web page in a WebView2 and sends it the stored login data on each reload.
  * CreateAsync finishes setup through ExtensionsForm. ReloadWebView registers LoginDialog as
- * required and posts LoginDialogData as LoginInformation. The closing handler cancels a user's close
- * so the instance is reused. When the form is hidden after a cancelled login, the visibility
+ * required and posts LoginDialogData as LoginInformation. The closing handler cancels a user's
+ * close so the instance is reused. When the form is hidden after a cancelled login, the visibility
  * handler unregisters LoginDialog, undoing the registration made in ReloadWebView.
  */
 using Common;

@@ -1,7 +1,7 @@
 /*
  * Shows the target IP address settings page in a dialog with no control box. CreateAsync awaits
  * ExtensionsForm before handing the form out. ReloadWebView then creates its empty list of
- * required dialogs and posts GotoTargetIPAddressSettingsDialog to the page. A user's close request is
+ * required dialogs and posts GotoTargetIPAddressSettingsDialog to the page. User close requests are
  * cancelled, so Close never removes the form, while disposal also disposes the web view.
  */
 using Common;

@@ -1,8 +1,8 @@
 /*
  * Shows the expansion module update page in a dialog with no control box. CreateAsync awaits
  * ExtensionsForm before returning the form. ReloadWebView creates the required dialogs and then
- * posts GoToUpdateExpansionModulesDialog so the page switches to this view. A user's close requests are
- * cancelled, and disposing the form disposes its web view.
+ * posts GoToUpdateExpansionModulesDialog so the page switches to this view. A user's close request
+ * is cancelled, and disposing the form disposes its web view.
  */
 using Common;
 using Common.Log;

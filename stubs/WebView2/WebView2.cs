@@ -26,6 +26,7 @@ namespace Microsoft.Web.WebView2.WinForms
         private readonly TextBox page = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical, Dock = DockStyle.Fill, BackColor = Color.White };
         private readonly TextBox input = new TextBox { Dock = DockStyle.Bottom };
         private readonly StringBuilder scripts = new StringBuilder();
+        private CoreWebView2 core;
 
         public WebView2()
         {
@@ -46,8 +47,6 @@ namespace Microsoft.Web.WebView2.WinForms
             input.ContextMenu = page.ContextMenu = new ContextMenu();
         }
 
-        private CoreWebView2 core;
-
         /// <summary>
         /// As in the real control, read only on the thread that created the control.
         /// </summary>
@@ -58,7 +57,6 @@ namespace Microsoft.Web.WebView2.WinForms
                 if (InvokeRequired) throw new InvalidOperationException("CoreWebView2 is read on a thread other than the control's UI thread.");
                 return core;
             }
-            private set { core = value; }
         }
         public bool AllowExternalDrop { get; set; }
         public CoreWebView2CreationProperties CreationProperties { get; set; }
@@ -71,7 +69,7 @@ namespace Microsoft.Web.WebView2.WinForms
         {
             if (CoreWebView2 == null)
             {
-                CoreWebView2 = new CoreWebView2(this, environment ?? new CoreWebView2Environment());
+                core = new CoreWebView2(this, environment ?? new CoreWebView2Environment());
             }
             return Task.FromResult(0);
         }
