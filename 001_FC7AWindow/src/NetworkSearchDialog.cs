@@ -135,9 +135,9 @@ namespace FC7AWindow
                 DialogServicesManager.Instance.DialogEnums = DialogEnums.SDMemoryCardSettingsDialog;
                 DialogServicesManager.Instance.OpenDialog(DialogEnums.SDMemoryCardSettingsDialog, _titleFormName);
             }
-            catch (Exception doSomethingEx)
+            catch (Exception ex)
             {
-                LogInfoHandler.Instance.AddLogInfo(doSomethingEx.ToString(), doSomethingEx.StackTrace);
+                LogInfoHandler.Instance.AddLogInfo(ex.ToString(), ex.StackTrace);
             }
         }
 

@@ -128,12 +128,12 @@ namespace FC7AWindow.CommonUtility
                     if (_serverProcess == null || _serverProcess.HasExited)
                     {
                         // 空いているポートを事前に取得してPowershellへ渡す
-                        var l = new TcpListener(IPAddress.Loopback, 0);
+                        var listener = new TcpListener(IPAddress.Loopback, 0);
                         // Binding to port 0 lets the OS pick a free loopback port; the listener is
                         // stopped right away so the script can bind that port itself.
-                        l.Start();
-                        _port = ((IPEndPoint)l.LocalEndpoint).Port;
-                        l.Stop();
+                        listener.Start();
+                        _port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                        listener.Stop();
 
                         // Runs the script hidden, without a profile and with the execution policy
                         // bypassed for this process only, passing the chosen port and using the

@@ -30,7 +30,7 @@ namespace Common
         /// A resource name must equal this prefix plus the file name exactly; otherwise that
         /// language's document stays null.
         /// </summary>
-        private const string DLL_PATH1 = "UpdateCheckForDotNet.Common.Locales.locales.";
+        private const string RESOURCE_PREFIX = "UpdateCheckForDotNet.Common.Locales.locales.";
 
         private const string JP_JSON_FILE_NAME = "ja-JP.json";
         private const string US_JSON_FILE_NAME = "en-US.json";
@@ -53,9 +53,9 @@ namespace Common
 
         private LocalesLanguage()
         {
-            GetJsonDocument(DLL_PATH1 + JP_JSON_FILE_NAME, ref documentJP);
-            GetJsonDocument(DLL_PATH1 + US_JSON_FILE_NAME, ref documentUS);
-            GetJsonDocument(DLL_PATH1 + CN_JSON_FILE_NAME, ref documentCN);
+            GetJsonDocument(RESOURCE_PREFIX + JP_JSON_FILE_NAME, ref documentJP);
+            GetJsonDocument(RESOURCE_PREFIX + US_JSON_FILE_NAME, ref documentUS);
+            GetJsonDocument(RESOURCE_PREFIX + CN_JSON_FILE_NAME, ref documentCN);
 
         }
 

@@ -100,7 +100,7 @@ namespace Common.Log
         {
             // get temporary log file name
             string filePath = errorLogFileName;
-            string fileNamefix = LogInfoConstants.ERROR_LOG_FILE_NAME_SEARCH;
+            string fileNamePrefix = LogInfoConstants.ERROR_LOG_FILE_NAME_SEARCH;
 
             // don't need to delete the directory, but has to create the directory
             // so afterward it can check the existence of the folder, in case
@@ -128,8 +128,8 @@ namespace Common.Log
                 {
                     // If ~0003.txt is the largest, the new file is ~0004.txt, and AppendText
                     // inside LogFileHeader creates it.
-                    var fileNum = GetMaxNum(folder, fileNamefix) + 1;
-                    errorLogFileName = fileNamefix + fileNum.ToString("0000") + ".txt";
+                    var fileNum = GetMaxNum(folder, fileNamePrefix) + 1;
+                    errorLogFileName = fileNamePrefix + fileNum.ToString("0000") + ".txt";
                     errorLogFileName = Path.Combine(folder, errorLogFileName);
                     filePath = errorLogFileName;
                     LogFileHeader(filePath);
@@ -232,20 +232,20 @@ namespace Common.Log
         /// matched case-insensitively, or 0 when there are none. The wildcard search narrows the
         /// list, and the regex drops names that have anything other than digits in that place.
         /// </summary>
-        private int GetMaxNum(string directoryPath, string fileNamefix)
+        private int GetMaxNum(string directoryPath, string fileNamePrefix)
         {
             // Regex
             // ^: start
-            // Regex.Escape(fileNamefix): "fileNamefix" Escape string
+            // Regex.Escape(fileNamePrefix): "fileNamePrefix" Escape string
             // \d+: number(s) equal or more than one, not negative
             // \.txt: ".txt"
             // $: end
-            var regex = new Regex($"^{Regex.Escape(fileNamefix)}(\\d+)\\.txt$", RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.CultureInvariant);
+            var regex = new Regex($"^{Regex.Escape(fileNamePrefix)}(\\d+)\\.txt$", RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.CultureInvariant);
 
 
             int maxNum = 0;
-            // equal start with "fileNamefix" and ended with ".txt" by using "fileNamefix" *.txt
-            foreach (string path in Directory.EnumerateFiles(directoryPath, fileNamefix + "*.txt"))
+            // equal start with "fileNamePrefix" and ended with ".txt" by using "fileNamePrefix" *.txt
+            foreach (string path in Directory.EnumerateFiles(directoryPath, fileNamePrefix + "*.txt"))
             {
                 // name of the file
                 string fileName = Path.GetFileName(path);

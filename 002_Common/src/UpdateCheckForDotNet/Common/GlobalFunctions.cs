@@ -49,7 +49,7 @@ namespace UpdateCheckForDotNet.Common
         /// <returns>AppInfo</returns>
         public static AppInfo? GetAppInfoByArgument(INIFile iniFile, string appName)
         {
-            List<string> applicationSessionList = new List<string>();
+            List<string> applicationSectionList = new List<string>();
             // ITEMS gives how many numbered keys to read; when it is 0, both loops do nothing and
             // the result is null.
             int items = iniFile.ReadValue(INIContants.APPLICATION, INIContants.ITEMS, 0);
@@ -59,21 +59,21 @@ namespace UpdateCheckForDotNet.Common
             {
                 // Keys run from 1 to ITEMS, and each value names the section that describes one
                 // application; with ITEMS=2, keys 1 and 2 are read.
-                applicationSessionList.Add(iniFile.ReadValue(INIContants.APPLICATION, (i + 1).ToString(), string.Empty));
+                applicationSectionList.Add(iniFile.ReadValue(INIContants.APPLICATION, (i + 1).ToString(), string.Empty));
             }
 
 
             AppInfo? appInfo = null;
 
-            for (int i = 0; i < applicationSessionList.Count; i++)
+            for (int i = 0; i < applicationSectionList.Count; i++)
             {
-                string argument = iniFile.ReadValue(applicationSessionList[i], INIContants.ARGUMENT, string.Empty);
+                string argument = iniFile.ReadValue(applicationSectionList[i], INIContants.ARGUMENT, string.Empty);
                 // The match is exact and case-sensitive; the first section whose ARGUMENT equals
                 // appName wins, and later duplicates are ignored.
                 if (argument == appName)
                 {
-                    string version = iniFile.ReadValue(applicationSessionList[i], INIContants.VERSION, string.Empty);
-                    string url = iniFile.ReadValue(applicationSessionList[i], INIContants.URL, string.Empty);
+                    string version = iniFile.ReadValue(applicationSectionList[i], INIContants.VERSION, string.Empty);
+                    string url = iniFile.ReadValue(applicationSectionList[i], INIContants.URL, string.Empty);
 
                     appInfo = new AppInfo();
                     appInfo.Argument = argument;
