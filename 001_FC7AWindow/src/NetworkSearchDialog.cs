@@ -358,7 +358,7 @@ namespace FC7AWindow
         /// </summary>
         private async void usersManualToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            await SharedHelpManager.Instance.Value.OpenUsersManualHTML(webView2, DialogNameEnums.NETWORK_SEARCH_WINDOW); ;
+            await SharedHelpManager.Instance.Value.OpenUsersManualHTML(webView2, DialogNameEnums.NETWORK_SEARCH_WINDOW);
         }
 
         private async void hardwareManualToolStripMenuItem_Click(object sender, EventArgs e)

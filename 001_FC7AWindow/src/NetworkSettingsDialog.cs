@@ -70,7 +70,7 @@ namespace FC7AWindow
         {
             var form = new NetworkSettingsDialog();
             // Awaited before returning, so callers get a form whose shared setup has finished.
-            await FC7AWindow.BaseFormInterfaceExtensions.ExtensionsForm(form, false);
+            await form.ExtensionsForm(false);
             return form;
         }
         private void NetworkSettingsDialog_Disposed(object sender, EventArgs e)

@@ -47,7 +47,7 @@ namespace FC7AWindow
         public async static Task<PasswordSettingsDialog> CreateAsync()
         {
             var form = new PasswordSettingsDialog();
-            await FC7AWindow.BaseFormInterfaceExtensions.ExtensionsForm(form, false);
+            await form.ExtensionsForm(false);
             return form;
         }
         /// <summary>
