@@ -8,6 +8,7 @@
  * exit path.
  */
 using CommonLibrary;
+using Communications;
 using System;
 using System.Diagnostics;
 using System.Windows.Forms;
@@ -199,7 +200,7 @@ namespace FC7AWindow
                     }
                     // For example, with Japanese selected the arguments become CHECK Japanese
                     // followed by the model-family prefix.
-                    string arg = "CHECK " + Lang + " FC7A";
+                    string arg = Constants.ArgumentCheck + " " + Lang + " " + Constants.FC7A;
                     using Process start_check = new Process()
                     {
                         StartInfo = new ProcessStartInfo()

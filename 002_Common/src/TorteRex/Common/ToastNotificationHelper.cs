@@ -9,6 +9,7 @@ using UpdateCheckForDotNet.Common;
 using Common.Log;
 using Microsoft.Toolkit.Uwp.Notifications;
 using Common;
+using Communications;
 
 namespace TorteRex.Common
 {
@@ -26,7 +27,7 @@ namespace TorteRex.Common
             this.language = language;
             this.appName = appName;
             string downloadMessage = string.Empty;
-            if (appName == "FC7A")
+            if (appName == Constants.FC7A)
             {
                 downloadMessage = LocalesLanguage.Manager.GetLangString("DOWNLOAD_NEW_FC7A");
             }
@@ -59,7 +60,7 @@ namespace TorteRex.Common
         public void ShowToastContent(bool show)
         {
             string message = String.Empty;
-            if (appName == "FC7A")
+            if (appName == Constants.FC7A)
             {
                 // string.Format puts newVersion into placeholder 0 of the localized text; a text
                 // without that placeholder shows no version.
@@ -83,10 +84,9 @@ namespace TorteRex.Common
 
                 if (show)
                 {
-                    // The path and the "CHECK language app" order must match
-                    // Constants.ArgumentTempFile and Program's split on spaces, which reads
-                    // args[1] and args[2].
-                    System.IO.File.WriteAllText(System.IO.Path.GetTempPath() + "\\UpdateCheckArgs", "CHECK " + language + " " + appName);
+                    // The "CHECK language app" order must match Program's split on spaces,
+                    // which reads args[1] and args[2].
+                    System.IO.File.WriteAllText(System.IO.Path.GetTempPath() + Constants.ArgumentTempFile, Constants.ArgumentCheck + " " + language + " " + appName);
                     ToastNotificationManagerCompat.CreateToastNotifier().Show(toast);
                 }
                 else
