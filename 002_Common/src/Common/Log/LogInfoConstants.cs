@@ -6,10 +6,10 @@ namespace Common.Log
 {
     public static class LogInfoConstants
     {
-        /// <summary>Default file name of temporary log file created by LogHandler */</summary>
+        /// <summary>Default file name of temporary log file created by LogInfoHandler</summary>
         public const string DEFAULT_ERROR_LOG_FILE_NAME = "UpdateCheck_ErrorLogFile~0001.txt";
 
-        /// <summary>File name when searching temporary log file created by LogHandler */</summary>
+        /// <summary>File name when searching temporary log file created by LogInfoHandler</summary>
         public const string ERROR_LOG_FILE_NAME_SEARCH = "UpdateCheck_ErrorLogFile~";
 
     }

@@ -11,16 +11,16 @@ namespace Common.Log
 {
     public class LogInfoHandler
     {
-        /// <summary>for thread-safe */</summary>
+        /// <summary>for thread-safe</summary>
         private static object synchronized = new object();
 
-        /// <summary>log file size MAX */</summary>
+        /// <summary>log file size MAX</summary>
         private const int MAX_LOG_FILE_SIZE = 1048576;
 
-        /// <summary>singleton instance */</summary>
+        /// <summary>singleton instance</summary>
         private static LogInfoHandler instance;
 
-        /// <summary>for error logging */</summary>
+        /// <summary>for error logging</summary>
         private string errorLogFileName;
 
 
