@@ -117,13 +117,10 @@ namespace Common.Log
         /// <returns> message</returns>
         public string GetLogMessage()
         {
-            string message = string.Empty;
             // Each field goes on its own line after a leading newline. Together with WriteLine's
             // trailing newline, this separates entries in the file by a blank line. The time uses
             // the current culture's default format.
-            message = Environment.NewLine + this.versionNo + Environment.NewLine + this.dateTime.ToString() + Environment.NewLine + this.infoMessage + Environment.NewLine + stackTrace;
-
-            return message;
+            return Environment.NewLine + this.versionNo + Environment.NewLine + this.dateTime.ToString() + Environment.NewLine + this.infoMessage + Environment.NewLine + stackTrace;
         }
 
         /// <summary>
@@ -134,11 +131,10 @@ namespace Common.Log
         public bool IsEqual(LogInfo target)
         {
             bool isSame = false;
-            string targetMessage = target.InfoMessage;
 
             // Version and time are not compared. Only the message and stack trace count, both
             // compared ordinally, so a difference in case makes entries unequal.
-            if (string.Equals(infoMessage, targetMessage, StringComparison.Ordinal)
+            if (string.Equals(infoMessage, target.InfoMessage, StringComparison.Ordinal)
                 && string.Equals(this.stackTrace, target.StackTrace))
             {
                 isSame = true;
